@@ -1,0 +1,10 @@
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// Terminal is the only agent type.
+    /// </summary>
+    public enum AgentType
+    {
+        Terminal
+    }
+}

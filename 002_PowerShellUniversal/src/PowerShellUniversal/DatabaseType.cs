@@ -1,0 +1,11 @@
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// LiteDB storage formats.
+    /// </summary>
+    public enum DatabaseType
+    {
+        LiteDB,
+        LiteDBv5
+    }
+}

@@ -1,0 +1,14 @@
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// Debugger commands for a running script.
+    /// </summary>
+    public enum DebugActionType
+    {
+        Command,
+        Continue,
+        Step,
+        StepInto,
+        StepOut
+    }
+}

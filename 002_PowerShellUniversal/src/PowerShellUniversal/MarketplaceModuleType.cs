@@ -1,0 +1,13 @@
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// Kinds of items listed in the module marketplace.
+    /// </summary>
+    public enum MarketplaceModuleType
+    {
+        Dashboard,
+        Control,
+        GitHubRepo,
+        Tool
+    }
+}

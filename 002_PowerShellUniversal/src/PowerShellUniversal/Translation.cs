@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Management.Automation;
+
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// A language's strings, emitted as New-PSUTranslation. Identity is LanguageId, compared
+    /// case-insensitively.
+    /// </summary>
+    [SerializerHint("New-PSUTranslation", (Type)null, true)]
+    public class Translation : IConfigurationModel
+    {
+        public long Id { get; set; }
+
+        [SerializerHint("LanguageId")]
+        public string LanguageId { get; set; }
+
+        [SerializerHint("Name")]
+        public string Name { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
+        /// Computed from Strings. Setting Strings to null makes this getter throw.
+        /// </summary>
+        public int StringCount => Strings.Count;
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as Translation;
+            return other != null && LanguageId.EqualsIgnoreCase(other.LanguageId);
+        }
+
+        /// <summary>
+        /// Uses the default, case-sensitive string hash, while Equals ignores case. A null
+        /// LanguageId hashes without error.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            var hashCode = 1302228726;
+            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(LanguageId);
+            return hashCode;
+        }
+
+        [SerializerHint("Strings")]
+        public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// Has no members; it serializes as an empty object.
+    /// </summary>
+    public class UDTheme
+    {
+    
+    }
+}
