@@ -8,6 +8,8 @@ namespace PowerShellUniversal
         Error,
         Warning,
         Information,
-        Debug
+        Debug,
+        Verbose,
+        Trace
     }
 }

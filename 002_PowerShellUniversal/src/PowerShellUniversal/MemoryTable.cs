@@ -9,7 +9,7 @@ namespace PowerShellUniversal
     /// <summary>
     /// In-memory ITable keyed by model Id, used for configuration that is not stored in a database.
     /// </summary>
-    public class MemoryTable<T> : ITable<T> where T : IModel
+    public class MemoryTable<T> : ITable<T>, IDisposableQueryable<T> where T : IModel
     {
         /// <summary>
         /// Public field; code outside the class can change the store directly.

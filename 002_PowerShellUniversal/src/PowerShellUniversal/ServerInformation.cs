@@ -1,11 +1,16 @@
+using System.Runtime.Serialization;
+
 namespace PowerShellUniversal
 {
     /// <summary>
-    /// Plain holder with no DataContract attributes. It is populated and read elsewhere.
+    /// The server's version, as agents receive it. It is populated and read elsewhere.
     /// </summary>
+    [DataContract]
     public class ServerInformation
     {
+        [DataMember(Order = 1)]
         public string Version { get; set; }
+        [DataMember(Order = 2)]
         public string BuildVersion { get; set; }
     }
 }

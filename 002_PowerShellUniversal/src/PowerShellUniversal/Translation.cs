@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Collections.Generic;
 using System.Management.Automation;
 
@@ -9,16 +10,21 @@ namespace PowerShellUniversal
     /// case-insensitively.
     /// </summary>
     [SerializerHint("New-PSUTranslation", (Type)null, true)]
+    [DataContract]
     public class Translation : IConfigurationModel
     {
+        [DataMember(Order = 1)]
         public long Id { get; set; }
 
         [SerializerHint("LanguageId")]
+        [DataMember(Order = 2)]
         public string LanguageId { get; set; }
 
         [SerializerHint("Name")]
+        [DataMember(Order = 3)]
         public string Name { get; set; }
 
+        [DataMember(Order = 4)]
         public bool ReadOnly { get; set; }
 
         /// <summary>
@@ -44,6 +50,7 @@ namespace PowerShellUniversal
         }
 
         [SerializerHint("Strings")]
+        [DataMember(Order = 5)]
         public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
     }
 }

@@ -1,0 +1,9 @@
+namespace PowerShellUniversal
+{
+    /// <summary>
+    /// One module listed in the marketplace.
+    /// </summary>
+    public class MarketplaceModule
+    {
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Management.Automation;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UniversalDashboard.Utilities
+{
+    /// <summary>
+    /// Serializes what PowerShell hands back: a PSObject is written as its base object, or, for a
+    /// PSCustomObject, as an object of its properties.
+    /// </summary>
+    public class CustomContractResolver : DefaultContractResolver
+    {
+        protected override JsonContract CreateContract(Type objectType)
+        {
+            var contract = base.CreateContract(objectType);
+            if (typeof(PSObject).IsAssignableFrom(objectType))
+            {
+                contract.Converter = new PSObjectConverter();
+            }
+
+            return contract;
+        }
+
+        private class PSObjectConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(PSObject).IsAssignableFrom(objectType);
+
+            public override bool CanRead => false;
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                var psObject = (PSObject)value;
+                if (!(psObject.BaseObject is PSCustomObject))
+                {
+                    serializer.Serialize(writer, psObject.BaseObject);
+                    return;
+                }
+
+                writer.WriteStartObject();
+                foreach (var property in psObject.Properties)
+                {
+                    writer.WritePropertyName(property.Name);
+                    serializer.Serialize(writer, property.Value);
+                }
+                writer.WriteEndObject();
+            }
+        }
+    }
+}
