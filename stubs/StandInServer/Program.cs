@@ -31,8 +31,12 @@ namespace StandInServer
             {
                 case "api":
                     return ApiCommand.Run(state, arguments);
+                case "authenticate":
+                    return SecurityCommands.Authenticate(state, arguments);
+                case "authorize":
+                    return SecurityCommands.Authorize(state, arguments);
                 default:
-                    output.WriteLine("Commands: api");
+                    output.WriteLine("Commands: api, authenticate, authorize");
                     return 2;
             }
         }
