@@ -35,8 +35,10 @@ namespace StandInServer
                     return SecurityCommands.Authenticate(state, arguments);
                 case "authorize":
                     return SecurityCommands.Authorize(state, arguments);
+                case "terminal":
+                    return TerminalCommand.Run(state, arguments, input);
                 default:
-                    output.WriteLine("Commands: api, authenticate, authorize");
+                    output.WriteLine("Commands: api, authenticate, authorize, terminal");
                     return 2;
             }
         }
