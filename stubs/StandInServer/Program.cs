@@ -37,8 +37,10 @@ namespace StandInServer
                     return SecurityCommands.Authorize(state, arguments);
                 case "terminal":
                     return TerminalCommand.Run(state, arguments, input);
+                case "modules":
+                    return ModulesCommand.Run(state, arguments);
                 default:
-                    output.WriteLine("Commands: api, authenticate, authorize, terminal");
+                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules");
                     return 2;
             }
         }
