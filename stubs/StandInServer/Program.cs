@@ -39,8 +39,10 @@ namespace StandInServer
                     return TerminalCommand.Run(state, arguments, input);
                 case "modules":
                     return ModulesCommand.Run(state, arguments);
+                case "job":
+                    return JobCommand.Run(state, arguments, input);
                 default:
-                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules");
+                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules, job");
                     return 2;
             }
         }
@@ -52,7 +54,7 @@ namespace StandInServer
     /// </summary>
     public class Arguments
     {
-        private static readonly string[] Flags = { "--runspaces" };
+        private static readonly string[] Flags = { "--runspaces", "--verbose", "--debug", "--discard-pipeline" };
         private readonly List<KeyValuePair<string, string>> _options = new List<KeyValuePair<string, string>>();
 
         public Arguments(IEnumerable<string> args)
