@@ -45,6 +45,8 @@ namespace StandInServer
 
         public Server.ServiceDefinitionCollection Services => _server.Services;
 
+        public string WorkingDirectory { get; set; } = Environment.CurrentDirectory;
+
         /// <summary>
         /// Starts the server and pwsh; the start call is PowerShell with {port} for the server's port
         /// and {pid} for this process.
@@ -56,6 +58,7 @@ namespace StandInServer
             var call = startCall.Replace("{port}", Port.ToString()).Replace("{pid}", Environment.ProcessId.ToString());
             var startInfo = new ProcessStartInfo(FindPwsh())
             {
+                WorkingDirectory = WorkingDirectory,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
                 RedirectStandardInput = true,

@@ -22,7 +22,7 @@ namespace StandInServer
             var path = arguments.Get("--path", endpoint.Url);
 
             using var agent = new AgentProcess(state);
-            agent.Start("[UniversalAutomation.Host.ApiEntryPoint]::new().Start({port}, {pid}, {port})");
+            agent.Start("[UniversalHost.AgentService]::StartApi({port}, {pid}, {port})");
             var api = agent.Connect<IApiProxy>();
 
             var error = api.SetEnvironment(state.Environment).ToResult()?.Value;

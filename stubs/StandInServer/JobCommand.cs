@@ -32,7 +32,7 @@ namespace StandInServer
 
             using var agent = new AgentProcess(state);
             agent.Services.AddCodeFirst<IJobAgent>(new JobAgent(state, input));
-            agent.Start("[UniversalAutomation.Host.EntryPoint]::new().Start({pid}, {port}, $false, {port})");
+            agent.Start("[UniversalHost.AgentService]::StartJob({port}, {pid}, $false, {port})");
             var job = agent.Connect<IJobServer>();
 
             if (arguments.Has("--cancel-after"))

@@ -18,7 +18,7 @@ namespace StandInServer
 
             using var agent = new AgentProcess(state);
             agent.Services.AddCodeFirst<IPublicModuleService>(new ModuleService(state));
-            agent.Start($"[UniversalAutomation.Host.ModuleEntryPoint]::new().Start('{state.Environment.Environment.Name}', {{port}})");
+            agent.Start($"[UniversalHost.AgentService]::StartModuleDiscovery('{state.Environment.Environment.Name}', {{port}})");
             if (!agent.WaitForExit(TimeSpan.FromMinutes(2)))
             {
                 throw new TimeoutException("Module discovery did not end.");

@@ -41,8 +41,10 @@ namespace StandInServer
                     return ModulesCommand.Run(state, arguments);
                 case "job":
                     return JobCommand.Run(state, arguments, input);
+                case "app":
+                    return AppCommand.Run(state, arguments);
                 default:
-                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules, job");
+                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules, job, app");
                     return 2;
             }
         }
@@ -54,7 +56,7 @@ namespace StandInServer
     /// </summary>
     public class Arguments
     {
-        private static readonly string[] Flags = { "--runspaces", "--verbose", "--debug", "--discard-pipeline" };
+        private static readonly string[] Flags = { "--runspaces", "--verbose", "--debug", "--discard-pipeline", "--diagnostics" };
         private readonly List<KeyValuePair<string, string>> _options = new List<KeyValuePair<string, string>>();
 
         public Arguments(IEnumerable<string> args)

@@ -50,7 +50,7 @@ namespace StandInServer
         private static AgentProcess Start(ServerState state, out ISecurityService security)
         {
             var agent = new AgentProcess(state);
-            agent.Start("[Security.Startup]::Start({port}, {pid}, {port})");
+            agent.Start("[UniversalHost.AgentService]::StartSecurity({port}, {pid}, {port})");
             security = agent.Connect<ISecurityService>();
             security.SetEnvironment(state.Environment).ToResult();
             return agent;

@@ -16,7 +16,7 @@ namespace StandInServer
             state.Environment.Environment.Name = arguments.Get("--environment", state.Environment.Environment.Name);
 
             using var agent = new AgentProcess(state);
-            agent.Start("[PowerShellUniversal.Host.TerminalEntryPoint]::Start(1, {pid}, {port})");
+            agent.Start("[UniversalHost.AgentService]::StartTerminal(1, {pid}, {port})");
             var terminal = agent.Connect<ITerminalServiceGrpc>();
             terminal.SetEnvironment(state.Environment).ToResult();
 

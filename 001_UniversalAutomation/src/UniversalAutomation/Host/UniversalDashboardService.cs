@@ -467,7 +467,7 @@ namespace UniversalAutomation.Host
                     {
                         return new DashboardExecuteEndpointResponse()
                         {
-                            Type = ExecutionResultType.NoSession
+                            Type = ExecutionResultType.EndpointNotFound
                         };
                     }
                     
@@ -486,7 +486,7 @@ namespace UniversalAutomation.Host
                 {
                     return new DashboardExecuteEndpointResponse()
                     { 
-                        Type = ExecutionResultType.Authorization
+                        Type = ExecutionResultType.NotAuthorized
                     };
                 }
             }
@@ -555,7 +555,7 @@ namespace UniversalAutomation.Host
                 {
                     ExtendedErrorMessage = ex.Message,
                     ExtendedErrorStackTrace = ex.StackTrace,
-                    Type = ExecutionResultType.Error
+                    Type = ExecutionResultType.TerminatingError
                 };
             }
             finally

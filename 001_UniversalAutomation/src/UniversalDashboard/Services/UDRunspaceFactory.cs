@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
+using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Threading;
 using System.Threading.Tasks;
@@ -27,6 +29,45 @@ namespace UniversalDashboard.Services
             _environment = environment ?? new ExecutionEnvironment();
             _available = new SemaphoreSlim(_environment.PersistentRunspace ? 1 : Math.Max(1, _environment.MaxRunspaces));
         }
+
+        public UDRunspaceFactory(InitialSessionState initialSessionState, IClient client, HostState hostState, ExecutionEnvironment environment) : this(initialSessionState, client, environment)
+        {
+        }
+
+        /// <summary>
+        /// A session state that carries what the app's script left in its runspace: its modules,
+        /// functions and variables, so that endpoints see them.
+        /// </summary>
+        public static InitialSessionState GenerateInitialSessionState(SessionStateProxy sessionState, IClient client, bool disableStartupLog)
+        {
+            var initialSessionState = InitialSessionState.CreateDefault();
+            var modules = sessionState.InvokeCommand.InvokeScript("Get-Module").Select(m => ((PSModuleInfo)m.BaseObject).Path).ToArray();
+            if (modules.Any())
+            {
+                initialSessionState.ImportPSModule(modules);
+            }
+
+            var functions = sessionState.InvokeCommand.InvokeScript("Get-ChildItem -Path function: | Where-Object { -not $_.Module }").Select(m => (FunctionInfo)m.BaseObject).ToList();
+            foreach (var function in functions)
+            {
+                initialSessionState.Commands.Add(new SessionStateFunctionEntry(function.Name, function.Definition));
+            }
+
+            var variables = sessionState.InvokeCommand.InvokeScript("Get-Variable -Scope Global").Select(m => (PSVariable)m.BaseObject).Where(m => (m.Options & (ScopedItemOptions.Constant | ScopedItemOptions.ReadOnly)) == 0).ToList();
+            foreach (var variable in variables.Where(m => !AutomaticVariables.Contains(m.Name)))
+            {
+                initialSessionState.Variables.Add(new SessionStateVariableEntry(variable.Name, variable.Value, variable.Description));
+            }
+
+            if (!disableStartupLog)
+            {
+                client.Log(new AgentLogMessage { Level = AgentLogLevel.Information, Message = $"App runspaces carry {modules.Length} modules, {functions.Count} functions and {variables.Count} variables.", Scope = "System", Feature = "App" });
+            }
+
+            return initialSessionState;
+        }
+
+        private static readonly string[] AutomaticVariables = { "$", "^", "?", "_", "args", "input", "PSItem", "PSCmdlet", "MyInvocation", "PSBoundParameters", "StackTrace", "Error", "ExecutionContext", "Host", "PWD", "foreach", "switch", "Matches", "LASTEXITCODE" };
 
         public RunspaceReference GetRunspace()
         {
