@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Xunit;
 
 namespace Agents.Tests
@@ -22,6 +24,28 @@ namespace Agents.Tests
             Assert.DoesNotContain("Set-Thing", output);
             Assert.Contains("module Plain 0.0\n", output);
             Assert.DoesNotContain("Get-Plain", output);
+        }
+
+        [Fact]
+        public void ModulesFolderBesideTheAgentComesFirstOnTheModulePath()
+        {
+            var agentFolder = typeof(StandInServer.Program).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(m => m.Key == "AgentFolder").Value;
+            var modules = Path.GetFullPath(Path.Combine(agentFolder, "Modules"));
+            var created = !Directory.Exists(modules);
+            var module = Directory.CreateDirectory(Path.Combine(modules, "BesideTheAgent")).FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(module, "BesideTheAgent.psm1"), "function Get-Beside { }");
+
+                var output = StandIn.Run("modules", "default");
+
+                Assert.Contains($"PSModulePath (default) - {modules}{Path.PathSeparator}", output);
+                Assert.Contains("module BesideTheAgent 0.0", output);
+            }
+            finally
+            {
+                Directory.Delete(created ? modules : module, true);
+            }
         }
     }
 }
