@@ -25,6 +25,7 @@ namespace StandInServer
 
         private readonly Server _server = new Server(Unlimited) { Ports = { new ServerPort("127.0.0.1", 0, ServerCredentials.Insecure) } };
         private readonly TaskCompletionSource<AgentInformation> _agentInformation = new TaskCompletionSource<AgentInformation>(TaskCreationOptions.RunContinuationsAsynchronously);
+        private readonly ResourceHttpServer _resources;
         private Process _process;
         private Channel _channel;
 
@@ -35,6 +36,9 @@ namespace StandInServer
             Client = state.CreateClient();
             _server.Services.AddCodeFirst(Client);
             _server.Services.AddCodeFirst<IAgent>(new AgentCallbacks(state));
+            _resources = new ResourceHttpServer(state.Resources);
+            State.Environment.Variables.Add(new Variable("PSUComputerName") { Value = _resources.Url });
+            Console.Error.WriteLine("resources: " + _resources.Url);
         }
 
         public ServerState State { get; }
@@ -112,6 +116,7 @@ namespace StandInServer
                 _process.WaitForExit();
             }
 
+            _resources.Dispose();
             _channel?.ShutdownAsync().Wait();
             _server.KillAsync().Wait();
         }

@@ -49,6 +49,11 @@ namespace StandInServer
                 state.Print($"output {output.Type}: {PSSerializer.Deserialize(output.Data)}");
             }
 
+            foreach (var table in state.Resources.GetTables().Keys.ToList())
+            {
+                state.Print($"held {table.Name}: {state.Resources.Handle(RequestType.Get, table.Name, 0, null)}");
+            }
+
             if (arguments.Has("--runspaces"))
             {
                 ChildProcessCommands.Print(state, job);

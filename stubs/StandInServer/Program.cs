@@ -27,6 +27,12 @@ namespace StandInServer
         {
             var state = new ServerState(output);
             var arguments = new Arguments(args.Skip(1));
+            if (arguments.Has("--plugin"))
+            {
+                var plugins = PluginHost.Load(Path.GetFullPath(arguments.Get("--plugin")));
+                PluginHost.Register(state, plugins, PluginHost.BuildServices(state, plugins, null, arguments.Get("--config")));
+            }
+
             switch (args.FirstOrDefault())
             {
                 case "api":
@@ -43,8 +49,10 @@ namespace StandInServer
                     return JobCommand.Run(state, arguments, input);
                 case "app":
                     return AppCommand.Run(state, arguments);
+                case "plugin":
+                    return PluginHost.Run(state, arguments);
                 default:
-                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules, job, app");
+                    output.WriteLine("Commands: api, authenticate, authorize, terminal, modules, job, app, plugin");
                     return 2;
             }
         }

@@ -62,5 +62,10 @@ namespace StandInServer
         {
             return new ValueTask<Response<EnvironmentConfig>>(new Response<EnvironmentConfig>(_state.Environment));
         }
+
+        public ValueTask<Response<string>> ResourceRequest(ResourceRequest resourceRequest)
+        {
+            return new ValueTask<Response<string>>(new Response<string>(_state.Resources.Handle(resourceRequest.RequestType, resourceRequest.ResourceType, resourceRequest.Id, resourceRequest.Body)));
+        }
     }
 }

@@ -22,6 +22,8 @@ namespace StandInServer
 
         public Action<AgentInformation> AgentStarted { get; set; }
 
+        public ResourceStore Resources { get; } = new ResourceStore();
+
         public IClient CreateClient() => ServerClient.Create(this);
 
         public void Print(string line)

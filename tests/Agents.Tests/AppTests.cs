@@ -93,6 +93,7 @@ $broken.Register('broken', $PSCmdlet)
             Assert.False(running.Wait(1000));
             service.Continue("paused").AsTask().Wait();
 
+            Assert.True(running.Wait(30000));
             Assert.Equal("resumed", running.Result.Data);
         }
     }

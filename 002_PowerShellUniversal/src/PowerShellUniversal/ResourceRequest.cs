@@ -11,7 +11,7 @@ namespace PowerShellUniversal
         /// <summary>
         /// The Id of the request
         /// </summary>
-        [DataMember(Order = 0)]
+        [DataMember(Order = 4)]
         public long Id { get; set; }
         /// <summary>
         /// The body of the request

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Management.Automation;
@@ -122,9 +123,9 @@ namespace UniversalAutomation.Host
                     _client.WriteError(new JobError { Message = error.ToString(), StackTrace = error.ScriptStackTrace }).ToResult();
                 };
 
-                _canceled = false;
+                // A cancel that came while the runspace opened stops the job before it runs.
                 _powerShell = powerShell;
-                var output = powerShell.Invoke();
+                var output = _canceled ? new Collection<PSObject>() : powerShell.Invoke();
 
                 if (!request.DiscardPipeline)
                 {

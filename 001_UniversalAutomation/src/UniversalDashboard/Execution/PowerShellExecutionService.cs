@@ -100,14 +100,12 @@ namespace UniversalDashboard.Execution
         }
 
         /// <summary>
-        /// Resumes the endpoint with this id, which the debugger stopped.
+        /// Resumes the endpoint with this id, which the debugger stopped; if it has not stopped yet,
+        /// it goes on when it does.
         /// </summary>
         public void Continue(string id)
         {
-            if (_stopped.TryGetValue(id, out var stopped))
-            {
-                stopped.Release();
-            }
+            _stopped.GetOrAdd(id, key => new SemaphoreSlim(0)).Release();
         }
 
         public void ResetRunspacePool()

@@ -10,12 +10,11 @@ namespace ServiceCatalog.Resources
 
         public override ResourceType Type => ResourceType.Create;
         /// <summary>
-        /// The script is typed by Service even though this resource holds ServiceStatus; the file
-        /// name is serviceStatuses.ps1.
+        /// Statuses are read from and written to serviceStatuses.ps1.
         /// </summary>
         public override IConfigurationScript? GetScript(IServiceProvider serviceProvider)
         {
-            return new ResourceConfigurationScript<Service>(serviceProvider, "serviceStatuses.ps1");
+            return new ResourceConfigurationScript<ServiceStatus>(serviceProvider, "serviceStatuses.ps1");
         }
     }
 }
