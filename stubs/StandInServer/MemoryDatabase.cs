@@ -35,6 +35,11 @@ namespace StandInServer
                 return typeof(ResourceStore).GetMethod(nameof(ResourceStore.GetTable)).MakeGenericMethod(targetMethod.ReturnType.GetGenericArguments()).Invoke(_store, null);
             }
 
+            if (targetMethod.Name == "get_Logging")
+            {
+                return _store.Logging;
+            }
+
             throw new NotSupportedException($"The stand-in database does not serve {targetMethod.Name}.");
         }
 

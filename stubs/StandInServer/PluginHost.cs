@@ -58,9 +58,7 @@ namespace StandInServer
             Register(state, plugins, provider);
             foreach (var script in state.Resources.Scripts.Values)
             {
-                var result = script.ReadAsync(state.Resources.RepositoryPath).Result;
-                state.Print($"read {script.FileName}: {(result.Success ? "ok" : result.Error)}");
-                state.Print(state.Resources.Handle(RequestType.Get, script.Type.Name, 0, null));
+                state.Print($"{script.Type.Name}: {state.Resources.Handle(RequestType.Get, script.Type.Name, 0, null)}");
             }
 
             return 0;
@@ -81,7 +79,8 @@ namespace StandInServer
         }
 
         /// <summary>
-        /// With a configuration folder, each resource that keeps a file is written through to it.
+        /// With a configuration folder, each resource that keeps a file is read from it, as the
+        /// server does when it starts, and written through to it from then on.
         /// </summary>
         public static void Register(ServerState state, IEnumerable<IPlugin> plugins, IServiceProvider provider)
         {
@@ -96,6 +95,8 @@ namespace StandInServer
                 if (script != null)
                 {
                     state.Resources.Scripts[script.Type] = script;
+                    var result = script.ReadAsync(state.Resources.RepositoryPath, true).Result;
+                    state.Print($"read {script.FileName}: {(result.Success ? "ok" : result.Error)}");
                 }
             }
         }

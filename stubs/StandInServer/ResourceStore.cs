@@ -22,6 +22,8 @@ namespace StandInServer
 
         public string RepositoryPath { get; set; }
 
+        public MemoryLogging Logging { get; } = new MemoryLogging();
+
         public Dictionary<Type, object> GetTables() => _tables;
 
         public void AddTable<T>(ITable<T> table) where T : IModel

@@ -36,6 +36,7 @@ namespace StandInServer
 
         public void PrintLog(AgentLogMessage message)
         {
+            Resources.Logging.Add(new LogEntry { Message = message.Message, Level = message.Level.ToString(), Feature = message.Feature, Resource = message.Resource, Scope = message.Scope, TimeStamp = message.TimeStamp });
             Print($"log {message.Level} {message.Feature}: {message.Message?.TrimEnd()}");
         }
     }

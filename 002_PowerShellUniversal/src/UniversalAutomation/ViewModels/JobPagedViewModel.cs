@@ -167,7 +167,7 @@ namespace UniversalAutomation.ViewModels
             // AccessToken and IdToken are cleared, so the page never carries them.
             foreach (var item in Page)
             {
-                var children = _database.Jobs.Where(m => m.ParentJob.Id == item.Id).ToList();
+                var children = _database.Jobs.Where(m => m.ParentJob != null && m.ParentJob.Id == item.Id).ToList();
 
                 item.IsScriptDeleted = !_database.Scripts.Where(m => m.FullPath == item.ScriptFullPath).Exists();
                 // Children is null rather than an empty list when a job has none.
