@@ -8,9 +8,10 @@ using ProtoBuf.Grpc.Server;
 namespace StandInServer
 {
     /// <summary>
-    /// app &lt;app.ps1&gt; [--endpoint id[=json body]]… [--content script]… [--role r]… [--user name]
-    /// [--diagnostics]: starts the app, opens one session, prints the app and its title, and runs
-    /// each endpoint or content script in that session.
+    /// app &lt;app.ps1&gt; [--register id=script]… [--endpoint id[=json body]]… [--content script]…
+    /// [--role r]… [--user name] [--diagnostics]: starts the app, opens one session, prints the app
+    /// and its title, registers each endpoint the server sends for the session, and runs each
+    /// endpoint or content script in that session.
     /// </summary>
     public static class AppCommand
     {
@@ -41,6 +42,12 @@ namespace StandInServer
             state.Print("app: " + app.GetDashboard(new DashboardInfo { SessionId = sessionId, PageId = pageId, Roles = roles, ClaimsPrincipal = principal }).ToResult().Value);
             state.Print($"session exists: {app.SessionExists(sessionId).ToResult().Value}");
             state.Print("title: " + app.GetTitle().ToResult()?.Value);
+
+            foreach (var register in arguments.GetAll("--register"))
+            {
+                var id = register.Split('=')[0];
+                app.RegisterEndpoint(new RegisterEndpoint { EndpointId = id, SessionId = sessionId, PageId = pageId, Content = register.Substring(id.Length + 1) }).ToResult();
+            }
 
             foreach (var endpoint in arguments.GetAll("--endpoint"))
             {

@@ -1,9 +1,11 @@
+using System.Linq;
 using PowerShellUniversal;
 
 namespace StandInServer
 {
     /// <summary>
-    /// Prints what every agent reports about itself: its runspaces and loaded assemblies.
+    /// --runspaces: prints what every agent reports about itself, its runspaces and loaded
+    /// assemblies, then resets its runspace pool and prints the runspaces left.
     /// </summary>
     public static class ChildProcessCommands
     {
@@ -18,6 +20,9 @@ namespace StandInServer
             {
                 state.Print($"assembly {assembly.Name} {assembly.Version}");
             }
+
+            agent.ResetRunspacePool().ToResult();
+            state.Print($"runspaces after reset: {agent.GetRunspaces().ToResult().Count(m => m.State == "Opened")} open");
         }
     }
 }

@@ -5,8 +5,8 @@ using PowerShellUniversal;
 namespace StandInServer
 {
     /// <summary>
-    /// authenticate &lt;authentication.ps1&gt; &lt;user&gt; &lt;password&gt; [--header k=v] [--cookie k=v]
-    /// authorize &lt;claims.json&gt; &lt;role&gt;=&lt;script.ps1&gt; … [--userinfo json]
+    /// authenticate &lt;authentication.ps1&gt; &lt;user&gt; &lt;password&gt; [--header k=v] [--cookie k=v] [--runspaces]
+    /// authorize &lt;claims.json&gt; &lt;role&gt;=&lt;script.ps1&gt; … [--userinfo json] [--runspaces]
     /// </summary>
     public static class SecurityCommands
     {
@@ -28,6 +28,11 @@ namespace StandInServer
             state.Print($"claims: {response.Claims}");
             state.Print($"error: {response.ErrorMessage}");
             state.Print($"internal error: {response.InternalErrorMessage}");
+            if (arguments.Has("--runspaces"))
+            {
+                ChildProcessCommands.Print(state, security);
+            }
+
             return 0;
         }
 
@@ -44,6 +49,11 @@ namespace StandInServer
             var response = security.AuthorizeAsync(request).ToResult();
             state.Print($"valid roles: {string.Join(", ", response.ValidRoles)}");
             state.Print($"internal error: {response.InternalErrorMessage?.Trim()}");
+            if (arguments.Has("--runspaces"))
+            {
+                ChildProcessCommands.Print(state, security);
+            }
+
             return 0;
         }
 

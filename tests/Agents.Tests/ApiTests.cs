@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using PowerShellUniversal;
 using StandInServer;
 using UniversalAutomation.Host;
@@ -18,6 +19,20 @@ namespace Agents.Tests
             Assert.Contains("status: 200", output);
             Assert.Contains("content-type: application/json", output);
             Assert.Contains("body: [{\"id\":42,\"greeting\":\"Hello Ada\"}]", output);
+        }
+    }
+
+    public class ChildProcessTests
+    {
+        [Fact]
+        public void AgentReportsItsRunspacesAndAssembliesAndResetsItsPool()
+        {
+            var output = StandIn.Run("api", StandIn.WriteFile("ok.ps1", "'ok'"), "--runspaces").Replace("\r\n", "\n");
+
+            var open = output.Split('\n').Count(m => m.StartsWith("runspace ") && m.Contains(": Opened"));
+            Assert.Contains("assembly UniversalAutomation ", output);
+            Assert.Contains("assembly PowerShellUniversal ", output);
+            Assert.Contains($"runspaces after reset: {open - 1} open", output);
         }
     }
 

@@ -23,7 +23,7 @@ $broken.Register('broken', $PSCmdlet)
         [Fact]
         public void AppServesItsJsonPerSessionAndRunsItsEndpoints()
         {
-            var output = StandIn.Run("app", StandIn.WriteFile("app.ps1", AppScript), "--endpoint", "greet={\"name\":\"Ada\"}");
+            var output = StandIn.Run("app", StandIn.WriteFile("app.ps1", AppScript), "--endpoint", "greet={\"name\":\"Ada\"}", "--register", "double=$EventData * 2", "--endpoint", "double=21");
 
             Assert.Contains("startup complete", output);
             Assert.Contains("session exists: False", output);
@@ -31,6 +31,7 @@ $broken.Register('broken', $PSCmdlet)
             Assert.Contains("session exists: True", output);
             Assert.Contains("title: Greeter", output);
             Assert.Contains("endpoint greet: Success Hello Ada", output);
+            Assert.Contains("endpoint double: Success [42]", output);
         }
 
         private readonly StringWriter _output = new StringWriter();
