@@ -8,10 +8,10 @@ using ProtoBuf.Grpc.Server;
 namespace StandInServer
 {
     /// <summary>
-    /// app &lt;app.ps1&gt; [--register id=script]… [--endpoint id[=json body]]… [--content script]…
-    /// [--role r]… [--user name] [--diagnostics]: starts the app, opens one session, prints the app
-    /// and its title, registers each endpoint the server sends for the session, and runs each
-    /// endpoint or content script in that session.
+    /// app &lt;app.ps1&gt; [--asset file]… [--register id=script]… [--endpoint id[=json body]]…
+    /// [--content script]… [--role r]… [--user name] [--diagnostics]: starts the app, opens one
+    /// session, prints the app, its title and where its assets are, registers each endpoint the
+    /// server sends for the session, and runs each endpoint or content script in that session.
     /// </summary>
     public static class AppCommand
     {
@@ -42,6 +42,11 @@ namespace StandInServer
             state.Print("app: " + app.GetDashboard(new DashboardInfo { SessionId = sessionId, PageId = pageId, Roles = roles, ClaimsPrincipal = principal }).ToResult().Value);
             state.Print($"session exists: {app.SessionExists(sessionId).ToResult().Value}");
             state.Print("title: " + app.GetTitle().ToResult()?.Value);
+
+            foreach (var asset in arguments.GetAll("--asset"))
+            {
+                state.Print($"asset {asset}: {app.FindAsset(asset).ToResult().Value}");
+            }
 
             foreach (var register in arguments.GetAll("--register"))
             {

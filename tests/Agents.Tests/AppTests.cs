@@ -23,13 +23,18 @@ $broken.Register('broken', $PSCmdlet)
         [Fact]
         public void AppServesItsJsonPerSessionAndRunsItsEndpoints()
         {
-            var output = StandIn.Run("app", StandIn.WriteFile("app.ps1", AppScript), "--endpoint", "greet={\"name\":\"Ada\"}", "--register", "double=$EventData * 2", "--endpoint", "double=21");
+            var app = StandIn.WriteFile("app.ps1", AppScript);
+            var logo = Path.Combine(Path.GetDirectoryName(app), "logo.png");
+            File.WriteAllText(logo, "png");
+
+            var output = StandIn.Run("app", app, "--asset", "logo.png", "--endpoint", "greet={\"name\":\"Ada\"}", "--register", "double=$EventData * 2", "--endpoint", "double=21");
 
             Assert.Contains("startup complete", output);
             Assert.Contains("session exists: False", output);
             Assert.Contains("app: {\"title\":\"Greeter\"}", output);
             Assert.Contains("session exists: True", output);
             Assert.Contains("title: Greeter", output);
+            Assert.Contains("asset logo.png: " + logo, output);
             Assert.Contains("endpoint greet: Success Hello Ada", output);
             Assert.Contains("endpoint double: Success [42]", output);
         }

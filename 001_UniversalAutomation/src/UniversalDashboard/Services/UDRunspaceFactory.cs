@@ -53,8 +53,8 @@ namespace UniversalDashboard.Services
                 initialSessionState.Commands.Add(new SessionStateFunctionEntry(function.Name, function.Definition));
             }
 
-            var variables = sessionState.InvokeCommand.InvokeScript("Get-Variable -Scope Global").Select(m => (PSVariable)m.BaseObject).Where(m => (m.Options & (ScopedItemOptions.Constant | ScopedItemOptions.ReadOnly)) == 0).ToList();
-            foreach (var variable in variables.Where(m => !AutomaticVariables.Contains(m.Name)))
+            var variables = sessionState.InvokeCommand.InvokeScript("Get-Variable -Scope Global").Select(m => (PSVariable)m.BaseObject).Where(m => (m.Options & (ScopedItemOptions.Constant | ScopedItemOptions.ReadOnly)) == 0 && !AutomaticVariables.Contains(m.Name)).ToList();
+            foreach (var variable in variables)
             {
                 initialSessionState.Variables.Add(new SessionStateVariableEntry(variable.Name, variable.Value, variable.Description));
             }
