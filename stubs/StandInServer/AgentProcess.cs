@@ -31,19 +31,13 @@ namespace StandInServer
 
         public AgentProcess(ServerState state)
         {
-            State = state;
-            State.AgentStarted = information => _agentInformation.TrySetResult(information);
-            Client = state.CreateClient();
-            _server.Services.AddCodeFirst(Client);
+            state.AgentStarted = information => _agentInformation.TrySetResult(information);
+            _server.Services.AddCodeFirst(state.CreateClient());
             _server.Services.AddCodeFirst<IAgent>(new AgentCallbacks(state));
             _resources = new ResourceHttpServer(state.Resources);
-            State.Environment.Variables.Add(new Variable("PSUComputerName") { Value = _resources.Url });
+            state.Environment.Variables.Add(new Variable("PSUComputerName") { Value = _resources.Url });
             Console.Error.WriteLine("resources: " + _resources.Url);
         }
-
-        public ServerState State { get; }
-
-        public IClient Client { get; }
 
         public int Port => _server.Ports.First().BoundPort;
 

@@ -66,27 +66,15 @@ namespace StandInServer
         /// <summary>
         /// The calls a job agent makes while its script runs.
         /// </summary>
-        private class JobAgent : IJobAgent
+        private class JobAgent : AgentCallbacks, IJobAgent
         {
             private readonly ServerState _state;
             private readonly TextReader _input;
 
-            public JobAgent(ServerState state, TextReader input)
+            public JobAgent(ServerState state, TextReader input) : base(state)
             {
                 _state = state;
                 _input = input;
-            }
-
-            public ValueTask SetAgentInformation(AgentInformation agentInformation)
-            {
-                _state.AgentStarted?.Invoke(agentInformation);
-                return default;
-            }
-
-            public ValueTask Log(AgentLogMessage logMessage)
-            {
-                _state.PrintLog(logMessage);
-                return default;
             }
 
             public ValueTask WriteError(JobError jobError)
