@@ -61,12 +61,13 @@ namespace Agents.Tests
         }
 
         [Fact]
-        public void BoolParameterIsParsedFromText()
+        public void BoolAndSwitchParametersAreParsedFromText()
         {
             var response = Create("param([bool]$Enabled) if ($Enabled -is [bool] -and $Enabled) { 'on' } else { 'off' }").executeRequest(Request(("Enabled", "true")));
 
             Assert.Equal(200, response.StatusCode);
             Assert.Equal("on", response.Body);
+            Assert.Equal("off", Create("param([switch]$Enabled) if ($Enabled) { 'on' } else { 'off' }").executeRequest(Request(("Enabled", "false"))).Body);
         }
 
         [Fact]

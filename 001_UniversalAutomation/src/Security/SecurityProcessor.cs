@@ -300,9 +300,8 @@ namespace Security {
                                 }
                                 catch (Exception ex)
                                 {
-                                    // Replaces any earlier message, so an exception from a later
-                                    // role drops the error text gathered from earlier ones.
-                                    response.InternalErrorMessage = ex.Message;
+                                    // Appended, so the error text gathered from earlier roles stays.
+                                    response.InternalErrorMessage += Environment.NewLine + ex.Message;
                                 }
                             }
 

@@ -49,11 +49,12 @@ namespace Security {
                 service = new SecurityService();
                 service.Start(port, parentProcessId, universalPort);
             } catch(Exception ex) {
-                // Exceptions with no inner exception are swallowed here, and Start returns without
-                // any sign of the failure.
+                // The inner exception is rethrown when there is one, else the exception itself.
                 if(ex.InnerException != null) {
                     throw ex.InnerException;
                 }
+
+                throw;
             }
         }
     }

@@ -51,12 +51,13 @@ namespace UniversalDashboard {
                 startupImpl.Start(port, parentProcessId, universalPort);
             } catch(Exception ex) {
                 Console.WriteLine(ex.Message);
-                // Only the inner exception is rethrown, so a failure with no inner exception is
-                // written to the console and swallowed, and Start returns normally.
+                // The inner exception is rethrown when there is one, else the exception itself.
                 if(ex.InnerException != null) {
                     Console.WriteLine(ex.InnerException.Message);
                     throw ex.InnerException;
                 }
+
+                throw;
             }
         }
     }

@@ -58,12 +58,13 @@ namespace PowerShellUniversal.Host
             }
             catch (Exception ex)
             {
-                // Exceptions with no inner exception are swallowed, and Start returns as if it had
-                // succeeded.
+                // The inner exception is rethrown when there is one, else the exception itself.
                 if (ex.InnerException != null)
                 {
                     throw ex.InnerException;
                 }
+
+                throw;
             }
         }
     }

@@ -116,10 +116,10 @@ namespace UniversalAutomation.Host
                     // Parse commands
                     if (psuModule.Extension)
                     {
-                        // This PowerShell instance is given no runspace, unlike the listing above
-                        // that runs in the environment's runspace.
+                        // Runs in the environment's runspace, like the listing above.
                         using (var ps = PowerShell.Create())
                         {
+                            ps.Runspace = runspace;
                             // Keeps only functions that carry a CategoryAttribute, so category
                             // below is never null for returned commands.
                             ps.AddScript("param($ModuleName) Get-Command -Module $ModuleName -CommandType Function | Where-Object { ($_.Scriptblock.Attributes | Where-Object { $_ -is [System.ComponentModel.CategoryAttribute] }).Count -gt 0 }").AddParameter("ModuleName", psModule.Name);

@@ -232,7 +232,7 @@ namespace UniversalAutomation.Host
 
                                 if (endpoint.ParameterTypes.ContainsKey(pKey))
                                 {
-                                    if (endpoint.ParameterTypes[pKey] == typeof(bool))
+                                    if (endpoint.ParameterTypes[pKey] == typeof(bool) || endpoint.ParameterTypes[pKey] == typeof(SwitchParameter))
                                     {
                                         v = bool.Parse(param.Value);
                                         bodyHash[param.Key] = v;
@@ -340,7 +340,7 @@ namespace UniversalAutomation.Host
                                 {
                                     results = ps.EndInvoke(ar);
                                 }
-                                catch
+                                catch when (timedOut)
                                 {
 
                                 }
@@ -485,6 +485,7 @@ namespace UniversalAutomation.Host
         public void ResetRunspacePool()
         {
             this._runspaceFactory.ResetPool();
+            this._runspaceFactoryAsync.ResetPool();
         }
     }
 

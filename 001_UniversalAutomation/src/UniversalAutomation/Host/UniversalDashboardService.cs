@@ -73,6 +73,7 @@ namespace UniversalAutomation.Host
                 EnvironmentConfigService.LogAction = message => _client.LogInfo(message);
             }
 
+            UDRunspaceFactory runspaceFactory = null;
             try
             {
                 if (!startupInfoMessage.DisableStartupLog)
@@ -112,7 +113,7 @@ namespace UniversalAutomation.Host
                     DisableInteractiveHost = startupInfoMessage.DisableInteractiveHost
                 };
 
-                var runspaceFactory = new UDRunspaceFactory(sessionState, _universalClient, hostState, environmentCopy);
+                runspaceFactory = new UDRunspaceFactory(sessionState, _universalClient, hostState, environmentCopy);
                 
                 using (var runspace = runspaceFactory.GetRunspace())
                 {
@@ -228,6 +229,12 @@ namespace UniversalAutomation.Host
             }
             finally
             {
+                // A factory that no execution service took over is released here.
+                if (_executionService == null)
+                {
+                    runspaceFactory?.Dispose();
+                }
+
                 _semaphoreSlim.Release();
             }
             
@@ -478,6 +485,14 @@ namespace UniversalAutomation.Host
                 }
             }
             
+            if (endpoint2 == null)
+            {
+                return new DashboardExecuteEndpointResponse()
+                {
+                    Type = ExecutionResultType.EndpointNotFound
+                };
+            }
+
             context.Roles = request.Roles.ToArray();
             
             using (var validateRoles = MiniProfiler.Current.Step("DashboardService.ValidateRoles"))
