@@ -80,6 +80,22 @@ $broken.Register('broken', $PSCmdlet)
         }
 
         [Fact]
+        public void EndpointsRegisteredFromOneTemplateKeepTheirOwnVariables()
+        {
+            var service = Start(@"[CmdletBinding()] param()
+$greeting = 'Hello'
+$template = [UniversalDashboard.Models.Endpoint]::new({ $greeting })
+$template.Register('template', $PSCmdlet)
+[UniversalDashboard.Models.Endpoint]::new({ ""$greeting $name"" }).Register('ada', $PSCmdlet, $template, @{ name = 'Ada' })
+[UniversalDashboard.Models.Endpoint]::new({ ""$greeting $name"" }).Register('bob', $PSCmdlet, $template, @{ name = 'Bob'; greeting = 'Hi' })
+@{ title = 'Templates' }");
+
+            Assert.Equal("Hello Ada", Execute(service, "ada").Data);
+            Assert.Equal("Hi Bob", Execute(service, "bob").Data);
+            Assert.Equal("Hello", Execute(service, "template").Data);
+        }
+
+        [Fact]
         public void ContentScriptRunsOnceAndIsUnregistered()
         {
             var service = Start(AppScript);

@@ -25,12 +25,14 @@ namespace Agents.Tests
             Assert.Equal(new[] { "VPN", "Mail" }, JArray.Parse(File.ReadAllText(file)).Select(m => (string)m["Name"]));
 
             File.WriteAllText(file, "[ { \"Id\": 1, \"Name\": \"VPN\", \"Description\": \"Remote access\" } ]");
+            File.WriteAllText(Path.Combine(repository, ".universal", "serviceStatuses.ps1"), "[ { \"Name\": \"Open\" } ]");
             var output = StandIn.Run("plugin", ResourceTests.ServiceCatalog, "--config", repository, "--connection-string", "Server=127.0.0.1,1;Connect Timeout=1");
 
             Assert.Contains("read services.ps1: ok", output);
             var services = JArray.Parse(output.Split('\n').Single(m => m.StartsWith("Service: ")).Substring("Service: ".Length));
             Assert.Equal("VPN", (string)services.Single()["Name"]);
             Assert.Equal("Remote access", (string)services.Single()["Description"]);
+            Assert.Contains("ServiceStatus: [{\"Id\":1,\"Name\":\"Open\"", output);
         }
 
         public class Item : IConfigurationModel
@@ -163,6 +165,10 @@ namespace Agents.Tests
             historical.PopulatePage(Database);
             Assert.Equal(3, historical.Total);
             Assert.Equal(new long[] { 4 }, historical.Page.Select(m => m.Id));
+
+            var unknownColumn = new JobPagedViewModel { OrderBy = "Owner", Take = -1 };
+            unknownColumn.PopulatePage(Database);
+            Assert.Null(unknownColumn.Page);
         }
 
         [Fact]
@@ -194,6 +200,10 @@ namespace Agents.Tests
             Assert.Equal(3, page.Total);
             Assert.Equal(3, page.Take);
             Assert.Equal(new[] { "Error", "Error", "Warning" }, page.Page.Select(m => m.Level).OrderBy(m => m));
+
+            var filtered = new LogEntryPagedViewModel { Level = "Error,Warning", Take = -1 };
+            filtered.PopulatePage(Database, m => m.Message != "Warning");
+            Assert.Equal(2, filtered.Total);
         }
     }
 }

@@ -47,18 +47,16 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Includes Id while Equals ignores it, so equal rules with different Ids can hash
-        /// differently.
+        /// Hashes the members Equals compares, ignoring case as it does; Id takes no part.
         /// </summary>
         public override int GetHashCode()
         {
             var hashCode = -1360495638;
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Role);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(ObjectId);
+            hashCode = hashCode * -1521134295 + StringComparer.OrdinalIgnoreCase.GetHashCode(Role ?? string.Empty);
+            hashCode = hashCode * -1521134295 + StringComparer.OrdinalIgnoreCase.GetHashCode(ObjectId ?? string.Empty);
             hashCode = hashCode * -1521134295 + ObjectType.GetHashCode();
             hashCode = hashCode * -1521134295 + Type.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Tag);
-            hashCode = hashCode * -1521134295 + Id.GetHashCode();
+            hashCode = hashCode * -1521134295 + StringComparer.OrdinalIgnoreCase.GetHashCode(Tag ?? string.Empty);
             return hashCode;
         }
     }

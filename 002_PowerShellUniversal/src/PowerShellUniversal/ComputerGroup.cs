@@ -34,10 +34,8 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            // Hashes with the default case-sensitive comparison, so names that differ only in case
-            // can hash differently while being equal. Keep this in mind before using groups as
-            // dictionary keys.
-            return Name.GetHashCode();
+            // Ignores case, as Equals does.
+            return System.StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
 
         public override string ToString()

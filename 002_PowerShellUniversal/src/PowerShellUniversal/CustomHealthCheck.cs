@@ -57,8 +57,8 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            // Case-sensitive hash paired with case-insensitive Equals.
-            return Name.GetHashCode();
+            // Ignores case, as Equals does.
+            return System.StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 }

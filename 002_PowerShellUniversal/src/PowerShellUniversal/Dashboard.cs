@@ -188,9 +188,9 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Case-sensitive hash paired with case-insensitive Equals.
+        /// Ignores case, as Equals does.
         /// </summary>
-        public override int GetHashCode() => Name.GetHashCode();
+        public override int GetHashCode() => StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
     }
 
     [DataContract]
@@ -200,11 +200,9 @@ namespace PowerShellUniversal
         {
         }
 
-        /// <summary>
-        /// The name argument is ignored, so Name stays null.
-        /// </summary>
         public DashboardComponent(string name)
         {
+            Name = name;
         }
 
         [DataMember(Order = 1)]

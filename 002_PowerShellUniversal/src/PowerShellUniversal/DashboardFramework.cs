@@ -53,11 +53,10 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Built from case-sensitive hashes, so frameworks that Equals treats as the same can hash
-        /// differently. Summing the hashes can also overflow, which wraps without error in the
-        /// default unchecked context.
+        /// Built from hashes that ignore case, as Equals does. Summing the hashes can overflow,
+        /// which wraps without error in the default unchecked context.
         /// </summary>
-        public override int GetHashCode() => Name.GetHashCode() + Version.GetHashCode();
+        public override int GetHashCode() => StringComparer.OrdinalIgnoreCase.GetHashCode(Name) + StringComparer.OrdinalIgnoreCase.GetHashCode(Version);
         /// <summary>
         /// Inverse of the constructor's split when neither part contains a colon.
         /// </summary>

@@ -161,8 +161,8 @@ namespace PowerShellUniversal
 
         /// <summary>
         /// Compares every public property by reflection except Id and ComponentId, so a page loaded
-        /// from storage can match one built from script. Arrays, hashtables and endpoints compare
-        /// with their own Equals, which for arrays is reference identity.
+        /// from storage can match one built from script. Arrays compare item by item; hashtables and
+        /// endpoints compare with their own Equals.
         /// </summary>
         public bool PropertiesEqual(DashboardPage page)
         {
@@ -198,7 +198,7 @@ namespace PowerShellUniversal
                     return false;
                 }
 
-                if(!thisValue.Equals(pageValue))
+                if(thisValue is IStructuralEquatable array ? !array.Equals(pageValue, StructuralComparisons.StructuralEqualityComparer) : !thisValue.Equals(pageValue))
                 {
                     return false;
                 }
@@ -230,12 +230,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Hashes Name case-sensitively although Equals ignores case, so "Home" and "home" can be
-        /// equal yet hash differently.
+        /// Hashes DashboardId, which pages equal by Id or by Name share.
         /// </summary>
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return DashboardId.GetHashCode();
         }
 
         public override string ToString()

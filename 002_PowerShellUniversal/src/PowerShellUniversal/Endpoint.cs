@@ -33,10 +33,10 @@ namespace PowerShellUniversal
             }
             set
             {
-                // Clearing the cached parts forces GetParts to re-split the new Url. The compiled
-                // regex is not cleared here, so GetRegex keeps the pattern from the first Url.
+                // Clearing the cached parts and regex makes GetParts and GetRegex use the new Url.
                 _url = value;
                 _parts = null;
+                _regEx = null;
             }
         }
 
@@ -133,7 +133,7 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Builds the regex from Url the first time and reuses it afterwards.
+        /// Builds the regex from Url the first time and reuses it until Url changes.
         /// </summary>
         public Regex GetRegex()
         {
@@ -161,12 +161,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Uses a case-sensitive Url hash plus the array's reference hash, so endpoints that Equals
-        /// treats as equal can hash differently.
+        /// Hashes the Url ignoring case; Method takes no part, since Equals only asks for a subset.
         /// </summary>
         public override int GetHashCode()
         {
-            return Url.GetHashCode() + Method.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Url);
         }
 
         public override string ToString()

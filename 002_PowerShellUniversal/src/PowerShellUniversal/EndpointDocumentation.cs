@@ -55,9 +55,8 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            // The hash is case-sensitive while Equals is not, so names differing only in case can
-            // land in different hash buckets.
-            return Name.GetHashCode();
+            // Ignores case, as Equals does.
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
 
         public override string ToString()

@@ -189,9 +189,8 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            // The hash is case-sensitive while Equals is not, so "Agent" and "agent" are equal yet
-            // may hash differently.
-            return Name.GetHashCode();
+            // Ignores case, as Equals does.
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace PowerShellUniversal
     public static class HashtableExtensions
     {
         /// <summary>
-        /// Key match ignores case, and a missing key returns null. Keys are cast to string, so a
+        /// Key match ignores case, and a missing key or a null value returns null. Keys are cast to string, so a
         /// non-string key throws InvalidCastException.
         /// </summary>
         public static string GetValue(this Hashtable hashtable, string key)
@@ -17,7 +17,7 @@ namespace PowerShellUniversal
                 return null;
 
             if (hashtable.ContainsKey(key))
-                return hashtable[key].ToString();
+                return hashtable[key]?.ToString();
             else
                 return null;
         }

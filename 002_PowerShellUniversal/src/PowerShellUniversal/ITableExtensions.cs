@@ -11,12 +11,14 @@ namespace PowerShellUniversal
         public static Script GetScript(this ITable<Script> scripts, string fullPath)
         {
             // For example "folder/a.ps1" also matches a stored "folder\a.ps1".
-            var script = scripts.Where(m => m.FullPath.Equals(fullPath, StringComparison.OrdinalIgnoreCase) ||
-                m.FullPath.Equals(fullPath.Replace("/", "\\"), StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+            using var byPath = scripts.Where(m => m.FullPath.Equals(fullPath, StringComparison.OrdinalIgnoreCase) ||
+                m.FullPath.Equals(fullPath.Replace("/", "\\"), StringComparison.OrdinalIgnoreCase));
+            var script = byPath.FirstOrDefault();
 
             if (script == null)
             {
-                script = scripts.Where(m => m.Name.Equals(fullPath, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
+                using var byName = scripts.Where(m => m.Name.Equals(fullPath, StringComparison.OrdinalIgnoreCase));
+                script = byName.FirstOrDefault();
             }
 
             return script;

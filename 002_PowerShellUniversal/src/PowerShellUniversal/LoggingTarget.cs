@@ -74,19 +74,20 @@ namespace PowerShellUniversal
 
         /// <summary>
         /// XOR makes the hash independent of member order. Equal members cancel: if Feature and
-        /// Resource hold the same string, their two hashes contribute 0.
+        /// Resource hold the same string, their two hashes contribute 0. Unset members count as 0,
+        /// and Properties only by its size, since Equals compares its contents.
         /// </summary>
         public override int GetHashCode()
         {
-            return Type.GetHashCode()
-                ^ Level.GetHashCode()
-                ^ Feature.GetHashCode()
-                ^ Resource.GetHashCode()
-                ^ Scope.GetHashCode()
-                ^ ScriptBlock.GetHashCode()
-                ^ Module.GetHashCode()
-                ^ Command.GetHashCode()
-                ^ Properties.GetHashCode();
+            return (Type?.GetHashCode() ?? 0)
+                ^ (Level?.GetHashCode() ?? 0)
+                ^ (Feature?.GetHashCode() ?? 0)
+                ^ (Resource?.GetHashCode() ?? 0)
+                ^ (Scope?.GetHashCode() ?? 0)
+                ^ (ScriptBlock?.GetHashCode() ?? 0)
+                ^ (Module?.GetHashCode() ?? 0)
+                ^ (Command?.GetHashCode() ?? 0)
+                ^ (Properties?.Count ?? 0);
         }
     }
 }

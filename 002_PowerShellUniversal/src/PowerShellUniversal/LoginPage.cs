@@ -92,17 +92,12 @@ namespace PowerShellUniversal
             return obj is LoginPage page;
         }
 
+        /// <summary>
+        /// The same for every LoginPage, since any two are equal.
+        /// </summary>
         public override int GetHashCode()
         {
-            var hashCode = -1841238647;
-            hashCode = hashCode * -1521134295 + Id.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Image);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Title);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(PrimaryColor);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(SecondaryColor);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(PrimaryFontColor);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(SecondaryFontColor);
-            return hashCode;
+            return -1841238647;
         }
     }
 }

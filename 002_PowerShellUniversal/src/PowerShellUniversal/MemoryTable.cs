@@ -83,24 +83,28 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// An Id of zero means "unassigned"; any other Id is kept as given.
+        /// An Id of zero means "unassigned"; any other Id is kept as given. Inserts run one at a
+        /// time, so two items never get the same new Id.
         /// </summary>
         public T Insert(T item)
         {
-            // If we have an id of zero we need to generate a new id
-            if (item.Id == 0)
+            lock (items)
             {
-                // Next id is the current maximum plus one, e.g. keys {1, 4} give 5; an empty table
-                // starts at 1.
-                var id = items.Any() ? items.Keys.Max() + 1 : 1;
-                item.Id = id;
+                // If we have an id of zero we need to generate a new id
+                if (item.Id == 0)
+                {
+                    // Next id is the current maximum plus one, e.g. keys {1, 4} give 5; an empty table
+                    // starts at 1.
+                    var id = items.Any() ? items.Keys.Max() + 1 : 1;
+                    item.Id = id;
+                }
+
+                // TryAdd ignores an existing key, so inserting a duplicate Id leaves the stored item
+                // unchanged but still returns the argument.
+                items.TryAdd(item.Id, item);
+
+                return item;
             }
-
-            // TryAdd ignores an existing key, so inserting a duplicate Id leaves the stored item
-            // unchanged but still returns the argument.
-            items.TryAdd(item.Id, item);
-
-            return item;
         }
 
         /// <summary>

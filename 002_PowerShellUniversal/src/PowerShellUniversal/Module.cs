@@ -93,18 +93,19 @@ namespace PowerShellUniversal
         {
             return obj is Module m &&
                 m.Name.EqualsIgnoreCase(Name) &&
-                m.Version.Equals(Version) &&
+                string.Equals(m.Version, Version) &&
                 m.Path.EqualsIgnoreCase(Path);
         }
 
         /// <summary>
-        /// Uses case-sensitive string hashes of the same three members, combined with XOR.
+        /// Hashes the same three members, Name and Path ignoring case, combined with XOR. Unset
+        /// members count as empty.
         /// </summary>
         public override int GetHashCode()
         {
-            return Name.GetHashCode()
-                ^ Version.GetHashCode()
-                ^ Path.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name ?? string.Empty)
+                ^ (Version?.GetHashCode() ?? 0)
+                ^ StringComparer.OrdinalIgnoreCase.GetHashCode(Path ?? string.Empty);
         }
     }
 

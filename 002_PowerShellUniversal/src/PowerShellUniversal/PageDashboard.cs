@@ -207,23 +207,12 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Hashes Id together with the content members by multiply-and-add. Arrays, lists and
-        /// Layout contribute their reference hashes rather than their contents.
+        /// Hashes Id alone, as Equals compares it alone.
         /// </summary>
         public override int GetHashCode()
         {
             var hashCode = 1403656885;
             hashCode = hashCode * -1521134295 + Id.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Description);
-            hashCode = hashCode * -1521134295 + Authenticated.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string[]>.Default.GetHashCode(Roles);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<PageComponent>>.Default.GetHashCode(Components);
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Icon);
-            hashCode = hashCode * -1521134295 + ShowInNavigation.GetHashCode();
-            hashCode = hashCode * -1521134295 + ShowNavigation.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<Layout>.Default.GetHashCode(Layout);
-            hashCode = hashCode * -1521134295 + AccessControls.GetHashCode();
             return hashCode;
         }
     }

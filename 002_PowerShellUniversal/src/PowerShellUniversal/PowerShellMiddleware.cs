@@ -25,7 +25,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return System.StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 }

@@ -47,12 +47,12 @@ namespace PowerShellUniversal
         public override bool Equals(object obj)
         {
             return obj is PowerShellVersion version &&
-                version.Version.Equals(Version, StringComparison.OrdinalIgnoreCase);
+                string.Equals(version.Version, Version, StringComparison.OrdinalIgnoreCase);
         }
 
         public override int GetHashCode()
         {
-            return Version.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Version ?? string.Empty);
         }
     }
 }

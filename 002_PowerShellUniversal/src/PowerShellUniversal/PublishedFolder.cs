@@ -63,7 +63,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return RequestPath.GetHashCode();
+            return System.StringComparer.OrdinalIgnoreCase.GetHashCode(RequestPath);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.Combine(StringComparer.OrdinalIgnoreCase.GetHashCode(Endpoint ?? string.Empty), Period, Limit);
         }
     }
 

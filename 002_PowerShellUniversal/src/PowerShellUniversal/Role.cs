@@ -73,12 +73,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Hashes the name case-sensitively while Equals ignores case, so "Reader" and "reader"
-        /// compare equal but can hash differently.
+        /// Hashes the name ignoring case, as Equals does, so "Reader" and "reader" hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
 

@@ -209,7 +209,7 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// The hash follows Equals: Id when Name is empty, otherwise Name.
+        /// The hash follows Equals: Id when Name is empty, otherwise Name ignoring case.
         /// </summary>
         public override int GetHashCode()
         {
@@ -218,7 +218,7 @@ namespace PowerShellUniversal
                 return Id.GetHashCode();
             }
 
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
     }
     
@@ -367,11 +367,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// The hash also includes Type and Variable, which Equals ignores.
+        /// Hashes Name and Value, the members Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return ToString().GetHashCode();
+            return HashCode.Combine(Name, Value);
         }
 
         public override string ToString()

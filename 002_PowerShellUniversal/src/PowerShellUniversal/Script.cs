@@ -203,12 +203,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Hashes the path case-sensitively, so paths differing only in case are equal but may hash
-        /// differently. A null path throws.
+        /// Hashes the path ignoring case, as Equals compares it. A null path hashes as empty.
         /// </summary>
         public override int GetHashCode()
         {
-            return FullPath.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(FullPath ?? string.Empty);
         }
 
         public override string ToString()

@@ -51,8 +51,8 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Names compare case-insensitively, but GetHashCode uses the case-sensitive hash. "Prod"
-        /// and "prod" are equal yet can hash differently. A null Name throws in both methods.
+        /// Names compare and hash case-insensitively, so "Prod" and "prod" are the same tag. A null
+        /// Name throws in Equals and hashes as empty.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -62,7 +62,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name ?? string.Empty);
         }
     }
 }

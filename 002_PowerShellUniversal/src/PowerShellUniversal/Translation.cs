@@ -39,13 +39,12 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// Uses the default, case-sensitive string hash, while Equals ignores case. A null
-        /// LanguageId hashes without error.
+        /// Ignores case, as Equals does. A null LanguageId hashes without error.
         /// </summary>
         public override int GetHashCode()
         {
             var hashCode = 1302228726;
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(LanguageId);
+            hashCode = hashCode * -1521134295 + StringComparer.OrdinalIgnoreCase.GetHashCode(LanguageId ?? string.Empty);
             return hashCode;
         }
 

@@ -86,11 +86,11 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// A case-sensitive hash paired with case-insensitive Equals.
+        /// Ignores case, as Equals does; a null Name hashes as empty.
         /// </summary>
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name ?? string.Empty);
         }
     }
 }

@@ -62,8 +62,9 @@ namespace PowerShellUniversal
                 }
                 else
                 {
-                    // A process can have only one console, so attaching fails if this process
-                    // already has one.
+                    // A process can have only one console, so this process leaves its own before
+                    // attaching to the server's.
+                    FreeConsole();
                     if (!AttachConsole((uint) _process.Id))
                     {
                         throw new Win32Exception(GetLastError());
@@ -78,7 +79,7 @@ namespace PowerShellUniversal
                         if (!GenerateConsoleCtrlEvent(CTRL_C_EVENT, 0))
                         {
                             Console.WriteLine("Failed to send event");
-                            return;
+                            throw new Win32Exception(GetLastError());
                         }
 
                         _process.WaitForExit();
@@ -95,8 +96,7 @@ namespace PowerShellUniversal
             
             if (_ps != null)
             {
-                // Calling EndInvoke with a null result is expected to throw.
-                _ps.EndInvoke(null);
+                _ps.Stop();
                 _ps.Dispose();
                 _ps = null;
             }

@@ -44,12 +44,11 @@ namespace PowerShellUniversal
         public byte[] RawData => File.ReadAllBytes(FileName);
 
         /// <summary>
-        /// Builds JSON by hand with no escaping. Quotes or backslashes in Name or Type end up in
-        /// the output as-is.
+        /// JSON with the keys data, name and type.
         /// </summary>
         public override string ToString()
         {
-            return "{ \"data\": \"" + Data + "\", \"name\": \"" + Name + "\", \"type\": \"" + Type + "\"  }";
+            return JsonConvert.SerializeObject(new { data = Data, name = Name, type = Type });
         }
     }
 }

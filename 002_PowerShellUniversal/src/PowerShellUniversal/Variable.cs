@@ -92,7 +92,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
 
         /// <summary>

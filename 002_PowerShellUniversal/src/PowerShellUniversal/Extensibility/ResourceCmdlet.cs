@@ -77,6 +77,7 @@ namespace PowerShellUniversal.Extensibility
         protected void Update(T model)
         {
             var returnValue = AsyncContext.Run(() => ResourceClient.UpdateAsync(model).AsTask());
+            WriteObject(returnValue);
         }
 
         protected void Get()

@@ -113,6 +113,7 @@ namespace UniversalAutomation.ViewModels
             var countQuery = ProcessQuery(_database, filter);
             // Total counts every match before Skip and Take are applied.
             Total = countQuery.Count();
+            countQuery.Dispose();
 
             var query = ProcessQuery(_database, filter);
 
@@ -164,12 +165,15 @@ namespace UniversalAutomation.ViewModels
             }
             
             // Each returned job gets its children loaded and its script's existence checked.
-            // AccessToken and IdToken are cleared, so the page never carries them.
-            foreach (var item in Page)
+            // AccessToken and IdToken are cleared, so the page never carries them. An OrderBy
+            // that names no handled column leaves Page unset.
+            foreach (var item in Page ?? Enumerable.Empty<Job>())
             {
-                var children = _database.Jobs.Where(m => m.ParentJob != null && m.ParentJob.Id == item.Id).ToList();
+                using var childQuery = _database.Jobs.Where(m => m.ParentJob != null && m.ParentJob.Id == item.Id);
+                var children = childQuery.ToList();
 
-                item.IsScriptDeleted = !_database.Scripts.Where(m => m.FullPath == item.ScriptFullPath).Exists();
+                using var scriptQuery = _database.Scripts.Where(m => m.FullPath == item.ScriptFullPath);
+                item.IsScriptDeleted = !scriptQuery.Exists();
                 // Children is null rather than an empty list when a job has none.
                 item.Children = children.Any() ? children : null;
                 item.AccessToken = null;

@@ -73,9 +73,9 @@ namespace UniversalAutomation.ViewModels
             // boxed to object so one key selector type fits any property type.
             expression = Expression.Lambda<Func<LogEntry, object>>(Expression.Convert(Expression.Property(parameterExpression, OrderBy), typeof(object)), parameterExpression);
 
-            ParameterExpression parameter = Expression.Parameter(typeof(LogEntry), "s");
-            // The caller's filter body is reused under a new parameter, so its own parameter is
-            // not rebound to this one.
+            // The caller's filter body is reused with its own parameter, which the criteria below
+            // share.
+            ParameterExpression parameter = filter.Parameters[0];
             Expression body = filter.Body;
 
             if (Level.IsNotNullOrEmpty())

@@ -42,13 +42,13 @@ namespace UniversalDashboard.Models
 
         public void Register(string id, PSCmdlet cmdlet, Endpoint endpoint, Hashtable variables)
         {
-            this.Variables = endpoint.Variables;
+            this.Variables = new Dictionary<string, object>(endpoint.Variables);
             this.Name = id;
             this.Websocket = false;
             this.ScriptOffset = endpoint.ScriptOffset;
             this.SessionId = cmdlet.SessionState.PSVariable.Get(Constants.SessionId)?.Value as string;
             this.PageId = cmdlet.SessionState.PSVariable.Get(Constants.PageId)?.Value as string;
-            this.Variables.Add("_Endpoint", endpoint.ScriptBlock);
+            this.Variables["_Endpoint"] = endpoint.ScriptBlock;
 			
 			var dashboardId = cmdlet.SessionState.PSVariable.Get("DashboardID");
 			if (dashboardId != null)
@@ -60,7 +60,7 @@ namespace UniversalDashboard.Models
 
             foreach (var key in variables.Keys)
             {
-                this.Variables.Add(key.ToString(), variables[key]);
+                this.Variables[key.ToString()] = variables[key];
             }
 
             if (cmdlet.SessionState.PSVariable.Get(Constants.EndpointService)?.Value is Interfaces.IEndpointService endpointService)
