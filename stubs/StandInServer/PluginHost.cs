@@ -103,7 +103,7 @@ namespace StandInServer
 
         public static IServiceProvider BuildServices(ServerState state, IEnumerable<IPlugin> plugins, string connectionString, string configFolder)
         {
-            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["Data:ConnectionString"] = connectionString ?? string.Empty }).Build();
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["Data:ConnectionString"] = connectionString }).Build();
             var services = new ServiceCollection();
             services.AddSingleton<IConfiguration>(configuration);
             services.AddLogging();

@@ -100,8 +100,19 @@ Remove-PSUService -Service (Get-PSUService | Where-Object Name -eq 'Mail')
             Assert.Contains("  field scriptParameters \"Include Script Parameters\" Boolean\n", output.Replace("\r\n", "\n"));
             Assert.Contains("resource  \"\" type=Create model=ServiceStatus", output);
             Assert.Contains("resource service-request \"Service Requests\" type=Read model=ServiceRequest", output);
+            Assert.Contains("  field service \"Service\" String required\n  field user \"User\" String required\n", output.Replace("\r\n", "\n"));
             Assert.Contains("category service-catalog \"Service Catalog\" icon=RecentActors", output);
             Assert.Contains("tables of ServiceCatalogDatabase failed: A network-related or instance-specific error", output);
+        }
+
+        [Fact]
+        public void CatalogContextWithoutAConnectionStringSettingUsesTheLocalDefault()
+        {
+            var plugins = PluginHost.Load(ServiceCatalog);
+            var provider = PluginHost.BuildServices(new ServerState(new StringWriter()), plugins, null, null);
+            var context = (DbContext)provider.GetRequiredService(plugins[0].GetType().Assembly.GetType("PowerShellUniversal.ServiceCatalogDatacontext"));
+
+            Assert.StartsWith("Data Source=localhost;Initial Catalog=universal;", context.Database.GetConnectionString());
         }
 
         public class Note : IModel

@@ -146,12 +146,12 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// The hash is case-sensitive while Equals is not, so "VPN" and "vpn" are equal but can
-        /// hash differently, which matters for dictionaries and sets. A null Name throws here.
+        /// The hash ignores case, as Equals does, so "VPN" and "vpn" hash alike. A null Name hashes
+        /// as empty.
         /// </summary>
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name ?? string.Empty);
         }
     }
 
@@ -227,8 +227,7 @@ namespace PowerShellUniversal
         public string Description { get; set; } = null!;
 
         /// <summary>
-        /// Same rule as Service: equality by name, ignoring case. GetHashCode below is
-        /// case-sensitive and throws on a null Name.
+        /// Same rule as Service: equality and hash by name, ignoring case.
         /// </summary>
         public override bool Equals(object? obj)
         {
@@ -244,7 +243,7 @@ namespace PowerShellUniversal
 
         public override int GetHashCode()
         {
-            return Name.GetHashCode();
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(Name ?? string.Empty);
         }
     }
 
@@ -275,11 +274,12 @@ namespace PowerShellUniversal
         }
 
         /// <summary>
-        /// %VAR% references in Data:ConnectionString are expanded from the environment.
+        /// %VAR% references in Data:ConnectionString are expanded from the environment; without the
+        /// setting the local default is used.
         /// </summary>
         public ServiceCatalogDatacontext(IConfiguration configuration)
         {
-            _cn = Environment.ExpandEnvironmentVariables(configuration.GetSection("Data")["ConnectionString"]);
+            _cn = Environment.ExpandEnvironmentVariables(configuration.GetSection("Data")["ConnectionString"] ?? string.Empty);
         }
 
 

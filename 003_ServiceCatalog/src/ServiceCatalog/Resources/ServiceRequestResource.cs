@@ -23,24 +23,23 @@ namespace ServiceCatalog.Resources
 
             Properties.Category = "service-catalog";
 
-            // The field names "name" and "note" have no member of the same name on ServiceRequest,
-            // whose members are User, Service, Status and Approver.
+            // Field names are the camelCase form of ServiceRequest members.
             Properties.Fields.Add(new ResourceField()
             {
-                Name = "name",
+                Name = "service",
                 DisplayInTable = true,
-                DisplayName = "Name",
-                Description = "The name of this service",
+                DisplayName = "Service",
+                Description = "The service that was requested.",
                 Required = true,
                 Type = ResourceFieldType.String
             }); 
 
             Properties.Fields.Add(new ResourceField()
             {
-                Name = "note",
+                Name = "user",
                 DisplayInTable = true,
-                DisplayName = "note",
-                Description = "A note for this service request.",
+                DisplayName = "User",
+                Description = "The user who made this service request.",
                 Required = true,
                 Type = ResourceFieldType.String
             });
