@@ -7,8 +7,8 @@ namespace PowerShellUniversal
     public static class HashtableExtensions
     {
         /// <summary>
-        /// Key match ignores case, and a missing key or a null value returns null. Keys are cast to string, so a
-        /// non-string key throws InvalidCastException.
+        /// Key match ignores case, and a missing key or a null value returns null. Keys are cast to
+        /// string, so a non-string key throws InvalidCastException.
         /// </summary>
         public static string GetValue(this Hashtable hashtable, string key)
         {
