@@ -231,11 +231,11 @@ namespace PowerShellUniversal
         /// </summary>
         public override bool Equals(object? obj)
         {
-            var roleMapping = obj as ServiceStatus;
+            var status = obj as ServiceStatus;
 
-            if (roleMapping is not null)
+            if (status is not null)
             {
-                return roleMapping.Name?.Equals(Name, StringComparison.OrdinalIgnoreCase) ?? false;
+                return status.Name?.Equals(Name, StringComparison.OrdinalIgnoreCase) ?? false;
             }
 
             return false;
@@ -270,7 +270,7 @@ namespace PowerShellUniversal
         public ServiceCatalogDatacontext() { }
         public ServiceCatalogDatacontext(string connectionString)
         {
-            _cn = connectionString;
+            _connectionString = connectionString;
         }
 
         /// <summary>
@@ -279,11 +279,11 @@ namespace PowerShellUniversal
         /// </summary>
         public ServiceCatalogDatacontext(IConfiguration configuration)
         {
-            _cn = Environment.ExpandEnvironmentVariables(configuration.GetSection("Data")["ConnectionString"] ?? string.Empty);
+            _connectionString = Environment.ExpandEnvironmentVariables(configuration.GetSection("Data")["ConnectionString"] ?? string.Empty);
         }
 
 
-        private readonly string? _cn;
+        private readonly string? _connectionString;
 
         /// <summary>
         /// Order of use: an explicit connection string first, then a local default when nothing has
@@ -293,9 +293,9 @@ namespace PowerShellUniversal
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
 
-            if (!string.IsNullOrEmpty(_cn))
+            if (!string.IsNullOrEmpty(_connectionString))
             {
-                optionsBuilder.UseSqlServer(_cn, opts =>
+                optionsBuilder.UseSqlServer(_connectionString, opts =>
                 {
                     opts.EnableRetryOnFailure();
                     // Migration history is kept in its own table so it does not mix with the
