@@ -45,10 +45,10 @@ namespace UniversalAutomation.ViewModels
         /// Each call builds a new query from scratch. The count and the page therefore each get
         /// their own query.
         /// </summary>
-        private IDisposableQueryable<Job> ProcessQuery(IDatabase _database,
+        private IDisposableQueryable<Job> ProcessQuery(IDatabase database,
             Expression<Func<Job, bool>> filter = null)
         {
-            var query = _database.Jobs.NewQuery();
+            var query = database.Jobs.NewQuery();
 
             if (Status.HasValue)
             {
@@ -108,14 +108,14 @@ namespace UniversalAutomation.ViewModels
             return query;
         }
 
-        public override void PopulatePage(IDatabase _database, Expression<Func<Job, bool>> filter = null)
+        public override void PopulatePage(IDatabase database, Expression<Func<Job, bool>> filter = null)
         {
-            var countQuery = ProcessQuery(_database, filter);
+            var countQuery = ProcessQuery(database, filter);
             // Total counts every match before Skip and Take are applied.
             Total = countQuery.Count();
             countQuery.Dispose();
 
-            var query = ProcessQuery(_database, filter);
+            var query = ProcessQuery(database, filter);
 
 
             // A Take of -1 means everything. With 37 matches, Take becomes 37.
@@ -169,10 +169,10 @@ namespace UniversalAutomation.ViewModels
             // that names no handled column leaves Page unset.
             foreach (var item in Page ?? Enumerable.Empty<Job>())
             {
-                using var childQuery = _database.Jobs.Where(m => m.ParentJob != null && m.ParentJob.Id == item.Id);
+                using var childQuery = database.Jobs.Where(m => m.ParentJob != null && m.ParentJob.Id == item.Id);
                 var children = childQuery.ToList();
 
-                using var scriptQuery = _database.Scripts.Where(m => m.FullPath == item.ScriptFullPath);
+                using var scriptQuery = database.Scripts.Where(m => m.FullPath == item.ScriptFullPath);
                 item.IsScriptDeleted = !scriptQuery.Exists();
                 // Children is null rather than an empty list when a job has none.
                 item.Children = children.Any() ? children : null;

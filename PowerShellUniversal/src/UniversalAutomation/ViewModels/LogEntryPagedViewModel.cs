@@ -51,7 +51,7 @@ namespace UniversalAutomation.ViewModels
         /// matches, then fetches one sorted page. A null filter starts as always-true so the
         /// criteria can be AND-ed onto it.
         /// </summary>
-        public override void PopulatePage(IDatabase _database, Expression<Func<LogEntry, bool>> filter = null)
+        public override void PopulatePage(IDatabase database, Expression<Func<LogEntry, bool>> filter = null)
         {
             if (filter == null)
             {
@@ -149,10 +149,10 @@ namespace UniversalAutomation.ViewModels
             }
             if (NodeName.IsNotNullOrEmpty())
             {
-                MemberExpression messageMember = Expression.Property(parameter, "NodeName");
-                ConstantExpression messageValue = Expression.Constant(NodeName);
+                MemberExpression nodeNameMember = Expression.Property(parameter, "NodeName");
+                ConstantExpression nodeNameValue = Expression.Constant(NodeName);
                 MethodInfo method = typeof(string).GetMethod("Contains", new Type[] { typeof(string) });
-                MethodCallExpression containsNodeName = Expression.Call(messageMember, method, messageValue);
+                MethodCallExpression containsNodeName = Expression.Call(nodeNameMember, method, nodeNameValue);
                 body = Expression.AndAlso(body, containsNodeName);
             }
 
@@ -177,8 +177,8 @@ namespace UniversalAutomation.ViewModels
 
             // Total is counted with the same filter before paging, so it reflects every match, not
             // just this page.
-            Total = _database.Logging.Count(filter);
-            var page = _database.Logging.Query(filter, expression, OrderDirection, Skip, Take);
+            Total = database.Logging.Count(filter);
+            var page = database.Logging.Query(filter, expression, OrderDirection, Skip, Take);
 
             // After the query, a Take of -1 is replaced by the total count, so the returned Take
             // shows how many rows the page could hold.

@@ -19,15 +19,15 @@ namespace UniversalAutomation.ViewModels
         public override string OrderBy { get; set; }
         public override OrderDirection OrderDirection { get; set; }
 
-        public override void PopulatePage(IDatabase _database, Expression<Func<Notification, bool>> filter = null)
+        public override void PopulatePage(IDatabase database, Expression<Func<Notification, bool>> filter = null)
         {
             // Two separate queries are built, because the first is disposed after counting.
-            using (var query = NewQuery(_database, filter))
+            using (var query = NewQuery(database, filter))
             {
                 Total = query.Count();
             }
 
-            using (var query = NewQuery(_database, filter))
+            using (var query = NewQuery(database, filter))
             {
 
                 // Only Id and CreatedTime are valid sort keys, matched case-insensitively; any
@@ -43,9 +43,9 @@ namespace UniversalAutomation.ViewModels
             }
         }
 
-        private static IDisposableQueryable<Notification> NewQuery(IDatabase _database, Expression<Func<Notification, bool>> filter)
+        private static IDisposableQueryable<Notification> NewQuery(IDatabase database, Expression<Func<Notification, bool>> filter)
         {
-            var queryable = _database.Notifications.NewQuery();
+            var queryable = database.Notifications.NewQuery();
 
             queryable = queryable.Include(m => m.Identity);
 
