@@ -390,7 +390,7 @@ namespace UniversalAutomation.Services
 
             try
             {
-                using var d = PowerShellUniversal.LogContext.Resource(FileName);
+                using var resourceContext = PowerShellUniversal.LogContext.Resource(FileName);
                 Logger.LogDebug($"Reading configuration file {FileName}");
 
                 if (rootPath == null)
@@ -457,7 +457,7 @@ namespace UniversalAutomation.Services
 
                     var deserializer = scope.ServiceProvider.GetRequiredService<IPowerShellSerializer<T>>();
 
-                    using var ul = PowerShellUniversal.LogContext.UserScope();
+                    using var userScope = PowerShellUniversal.LogContext.UserScope();
                     fileItems = deserializer.Deserialize(filePath, rootPath, true).ToList();
 
                     if (readOnly)
