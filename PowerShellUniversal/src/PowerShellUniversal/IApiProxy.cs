@@ -17,8 +17,8 @@ namespace PowerShellUniversal
         ValueTask<ApiResponse> ExecuteAsync(ApiRequest request, CancellationToken cancellationToken);
         Task StartAsync(ExecutionEnvironment executionEnvironment);
         Task StopAsync();
-        ValueTask AddEndpointAsync(Endpoint callback);
-        ValueTask RemoveEndpointAsync(Endpoint callback);
+        ValueTask AddEndpointAsync(Endpoint endpoint);
+        ValueTask RemoveEndpointAsync(Endpoint endpoint);
         ExecutionEnvironment Environment { get; set; }
     }
 }
