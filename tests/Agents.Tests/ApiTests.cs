@@ -44,8 +44,8 @@ namespace Agents.Tests
         {
             var service = new PowerShellApiService(new ServerState(_output).CreateClient());
             var environment = new ExecutionEnvironment("default") { ProcessStartupScript = processStartupScript };
-            Assert.Equal(string.Empty, service.setEnvironment(new EnvironmentConfig { Environment = environment }));
-            service.addApi(new Endpoint { Id = 1, ScriptBlock = script, Timeout = timeout });
+            Assert.Equal(string.Empty, service.SetEnvironment(new EnvironmentConfig { Environment = environment }));
+            service.AddApi(new Endpoint { Id = 1, ScriptBlock = script, Timeout = timeout });
             return service;
         }
 
@@ -63,17 +63,17 @@ namespace Agents.Tests
         [Fact]
         public void BoolAndSwitchParametersAreParsedFromText()
         {
-            var response = Create("param([bool]$Enabled) if ($Enabled -is [bool] -and $Enabled) { 'on' } else { 'off' }").executeRequest(Request(("Enabled", "true")));
+            var response = Create("param([bool]$Enabled) if ($Enabled -is [bool] -and $Enabled) { 'on' } else { 'off' }").ExecuteRequest(Request(("Enabled", "true")));
 
             Assert.Equal(200, response.StatusCode);
             Assert.Equal("on", response.Body);
-            Assert.Equal("off", Create("param([switch]$Enabled) if ($Enabled) { 'on' } else { 'off' }").executeRequest(Request(("Enabled", "false"))).Body);
+            Assert.Equal("off", Create("param([switch]$Enabled) if ($Enabled) { 'on' } else { 'off' }").ExecuteRequest(Request(("Enabled", "false"))).Body);
         }
 
         [Fact]
         public void UserNameThatTheParamBlockLacksBecomesAVariable()
         {
-            var response = Create("param($Item) \"$Item for $Username\"").executeRequest(Request(("Item", "book"), ("username", "ada")));
+            var response = Create("param($Item) \"$Item for $Username\"").ExecuteRequest(Request(("Item", "book"), ("username", "ada")));
 
             Assert.Equal("book for ada", response.Body);
         }
@@ -84,7 +84,7 @@ namespace Agents.Tests
             var request = Request();
             request.ErrorAction = 1;
 
-            var response = Create("Write-Error 'no such user'; 'unreached'").executeRequest(request);
+            var response = Create("Write-Error 'no such user'; 'unreached'").ExecuteRequest(request);
 
             Assert.Equal(400, response.StatusCode);
             Assert.Contains("no such user", response.Body);
@@ -96,7 +96,7 @@ namespace Agents.Tests
             var request = Request();
             request.Variables.Add(new KeyValue { Key = "Body", Value = "{ not json" });
 
-            var response = Create("'unreached'").executeRequest(request);
+            var response = Create("'unreached'").ExecuteRequest(request);
 
             Assert.Equal(400, response.StatusCode);
             Assert.StartsWith("Invalid JSON body specified.", response.Body);
@@ -105,7 +105,7 @@ namespace Agents.Tests
         [Fact]
         public void ScriptThatOutlivesItsTimeoutAnswers408()
         {
-            var response = Create("Start-Sleep -Seconds 10; 'late'", timeout: 1).executeRequest(Request());
+            var response = Create("Start-Sleep -Seconds 10; 'late'", timeout: 1).ExecuteRequest(Request());
 
             Assert.Equal(408, response.StatusCode);
         }
@@ -116,7 +116,7 @@ namespace Agents.Tests
             var request = Request();
             request.Id = 99;
 
-            var response = Create("'unreached'").executeRequest(request);
+            var response = Create("'unreached'").ExecuteRequest(request);
 
             Assert.Equal(200, response.StatusCode);
             Assert.Null(response.Body);
@@ -125,7 +125,7 @@ namespace Agents.Tests
         [Fact]
         public void ApiResponseFromTheScriptIsPassedThrough()
         {
-            var response = Create("[PowerShellUniversal.ApiResponse]@{ StatusCode = 201; Body = 'made'; ContentType = 'text/plain' }").executeRequest(Request());
+            var response = Create("[PowerShellUniversal.ApiResponse]@{ StatusCode = 201; Body = 'made'; ContentType = 'text/plain' }").ExecuteRequest(Request());
 
             Assert.Equal(201, response.StatusCode);
             Assert.Equal("made", response.Body);

@@ -94,7 +94,7 @@ namespace UniversalAutomation.Host
             await Task.CompletedTask;
             try
             {
-                return _apiService.executeRequest(request);
+                return _apiService.ExecuteRequest(request);
             }
             catch (Exception ex)
             {
@@ -116,22 +116,22 @@ namespace UniversalAutomation.Host
             throw new NotSupportedException();
         }
 
-        public async ValueTask AddEndpointAsync(Endpoint callback)
+        public async ValueTask AddEndpointAsync(Endpoint endpoint)
         {
             await Task.CompletedTask;
-            _apiService.addApi(callback);
+            _apiService.AddApi(endpoint);
         }
 
         public async ValueTask RemoveEndpointAsync(Endpoint endpoint)
         {
             await Task.CompletedTask;
-            _apiService.deleteApi(endpoint);
+            _apiService.DeleteApi(endpoint);
         }
 
         public async ValueTask<StringRequest> SetEnvironment(EnvironmentConfig environmentConfig)
         {
             await Task.CompletedTask;
-            return (StringRequest) _apiService.setEnvironment(environmentConfig);
+            return _apiService.SetEnvironment(environmentConfig);
         }
 
         public async ValueTask<System.Collections.Generic.List<ChildRunspace>> GetRunspaces()

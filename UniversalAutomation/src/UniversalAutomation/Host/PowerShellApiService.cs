@@ -29,7 +29,7 @@ namespace UniversalAutomation.Host
         }
 
 
-        public string setEnvironment(EnvironmentConfig environmentConfig)
+        public string SetEnvironment(EnvironmentConfig environmentConfig)
         {
             try
             {
@@ -101,7 +101,7 @@ namespace UniversalAutomation.Host
             }
         }
 
-        public ApiResponse executeRequest(ApiRequest request)
+        public ApiResponse ExecuteRequest(ApiRequest request)
         {
             if (!this._endpoints.TryGetValue(request.Id, out var endpoint))
             {
@@ -462,22 +462,22 @@ namespace UniversalAutomation.Host
             }
         }
 
-        public void addApi(Endpoint request)
+        public void AddApi(Endpoint endpoint)
         {
-            if (request.FullPath != null)
+            if (endpoint.FullPath != null)
             {
-                request.ScriptBlock = File.ReadAllText(request.FullPath);
+                endpoint.ScriptBlock = File.ReadAllText(endpoint.FullPath);
             }
 
-            if (request.ScriptBlock == null)
+            if (endpoint.ScriptBlock == null)
             {
-                request.ScriptBlock = string.Empty;
+                endpoint.ScriptBlock = string.Empty;
             }
 
-            this._endpoints.TryAdd(request.Id, new InternalEndpoint(request.Id, request));
+            this._endpoints.TryAdd(endpoint.Id, new InternalEndpoint(endpoint.Id, endpoint));
         }
 
-        public void deleteApi(Endpoint endpoint)
+        public void DeleteApi(Endpoint endpoint)
         {
             this._endpoints.TryRemove(endpoint.Id, out var e);
         }
