@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Management.Automation;
 using PowerShellUniversal;
 using StandInServer;
 using UniversalAutomation.Host;
@@ -82,7 +83,7 @@ namespace Agents.Tests
         public void WriteErrorWithErrorActionStopAnswers400WithTheError()
         {
             var request = Request();
-            request.ErrorAction = 1;
+            request.ErrorAction = (int)ActionPreference.Stop;
 
             var response = Create("Write-Error 'no such user'; 'unreached'").ExecuteRequest(request);
 

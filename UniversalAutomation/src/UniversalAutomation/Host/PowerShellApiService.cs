@@ -33,7 +33,7 @@ namespace UniversalAutomation.Host
         {
             try
             {
-                var ee = environmentConfig.Environment;
+                var executionEnvironment = environmentConfig.Environment;
                 this._environment = environmentConfig;
                 var sessionState = EnvironmentConfigService.CreateSessionState(environmentConfig);
                 sessionState.ThreadOptions = PSThreadOptions.UseCurrentThread;
@@ -42,8 +42,8 @@ namespace UniversalAutomation.Host
 
                 if (this._runspaceFactory == null)
                 {
-                    this._runspaceFactory = new UDRunspaceFactory(sessionState, _universalClient, ee);
-                    _runspaceFactoryAsync = new UDRunspaceFactory(nonThread, _universalClient, ee);
+                    this._runspaceFactory = new UDRunspaceFactory(sessionState, _universalClient, executionEnvironment);
+                    _runspaceFactoryAsync = new UDRunspaceFactory(nonThread, _universalClient, executionEnvironment);
                 }
                 else
                 {
@@ -83,10 +83,10 @@ namespace UniversalAutomation.Host
                             {
 
                                 var sb = new StringBuilder();
-                                foreach (var er in pipe.Streams.Error)
+                                foreach (var error in pipe.Streams.Error)
                                 {
-                                    sb.AppendLine(er.ToString());
-                                    sb.AppendLine(er.ScriptStackTrace);
+                                    sb.AppendLine(error.ToString());
+                                    sb.AppendLine(error.ScriptStackTrace);
                                 }
 
                                 _universalClient.Log(new AgentLogMessage() { Level = AgentLogLevel.Error, Message = sb.ToString(), Scope = "User", Feature = "Api" });
@@ -108,11 +108,11 @@ namespace UniversalAutomation.Host
                 return new ApiResponse();
             }
 
-            var uTraceId = $"endpoint:{request.Id}";
+            var traceId = $"endpoint:{request.Id}";
 
             try
             {
-                var sb = endpoint.ScriptBlock;
+                var scriptBlock = endpoint.ScriptBlock;
                 Hashtable bodyHash = null;
                 KeyValue bodyParam = null;
 
@@ -195,47 +195,45 @@ namespace UniversalAutomation.Host
                         {
                             if (!endpoint.HasIdentityInParamBlock)
                             {
-                                var ic = request.Parameters.FirstOrDefault(m => m.Key.Equals("identity", StringComparison.OrdinalIgnoreCase));
-                                if (ic != null)
+                                var parameter = request.Parameters.FirstOrDefault(m => m.Key.Equals("identity", StringComparison.OrdinalIgnoreCase));
+                                if (parameter != null)
                                 {
-                                    request.Parameters.Remove(ic);
-                                    this.SetVariable(ps, "Identity", ic.Value);
+                                    request.Parameters.Remove(parameter);
+                                    this.SetVariable(ps, "Identity", parameter.Value);
                                 }
                             }
 
                             if (!endpoint.HasUserInParamBlock)
                             {
-                                var ic = request.Parameters.FirstOrDefault(m => m.Key.Equals("username", StringComparison.OrdinalIgnoreCase));
-                                if (ic != null)
+                                var parameter = request.Parameters.FirstOrDefault(m => m.Key.Equals("username", StringComparison.OrdinalIgnoreCase));
+                                if (parameter != null)
                                 {
-                                    request.Parameters.Remove(ic);
-                                    this.SetVariable(ps, "Username", ic.Value);
+                                    request.Parameters.Remove(parameter);
+                                    this.SetVariable(ps, "Username", parameter.Value);
                                 }
                             }
 
                             if (!endpoint.HasAppTokenInParamBlock)
                             {
-                                var ic = request.Parameters.
+                                var parameter = request.Parameters.
                                     FirstOrDefault(m => m.Key.Equals("apptoken", StringComparison.OrdinalIgnoreCase));
 
-                                if (ic != null)
+                                if (parameter != null)
                                 {
-                                    request.Parameters.Remove(ic);
-                                    this.SetVariable(ps, "apptoken", ic.Value);
+                                    request.Parameters.Remove(parameter);
+                                    this.SetVariable(ps, "apptoken", parameter.Value);
                                 }
                             }
 
                             foreach (var param in request.Parameters)
                             {
-                                object v = param.Value;
                                 var pKey = param.Key.ToLower();
 
                                 if (endpoint.ParameterTypes.ContainsKey(pKey))
                                 {
                                     if (endpoint.ParameterTypes[pKey] == typeof(bool) || endpoint.ParameterTypes[pKey] == typeof(SwitchParameter))
                                     {
-                                        v = bool.Parse(param.Value);
-                                        bodyHash[param.Key] = v;
+                                        bodyHash[param.Key] = bool.Parse(param.Value);
                                     }
                                     else
                                     {
@@ -262,9 +260,9 @@ namespace UniversalAutomation.Host
                         }
 
                         var cookies = new Dictionary<string, string>();
-                        foreach (var header in request.Cookies)
+                        foreach (var cookie in request.Cookies)
                         {
-                            cookies.Add(header.Key, header.Value);
+                            cookies.Add(cookie.Key, cookie.Value);
                         }
 
                         if (!string.IsNullOrEmpty(request.ClaimsPrincipal))
@@ -281,12 +279,12 @@ namespace UniversalAutomation.Host
                         this.SetVariable(ps, "Method", request.Method);
                         this.SetVariable(ps, "Headers", headersDictionary);
                         this.SetVariable(ps, "Cookies", cookies);
-                        this.SetVariable(ps, "PSUTraceId", uTraceId);
+                        this.SetVariable(ps, "PSUTraceId", traceId);
                         this.SetVariable(ps, "Roles", request.Roles);
 
-                        // Run ther script as a scriptblock to allow param blocks at the top of the 
+                        // Run the script as a scriptblock to allow param blocks at the top of the 
                         // script and avoid scoping issues
-                        this.SetVariable(ps, "PSUSB", sb);
+                        this.SetVariable(ps, "PSUSB", scriptBlock);
 
                         var script = "& $PSUSB";
 
@@ -353,15 +351,15 @@ namespace UniversalAutomation.Host
                         }
 
                         // Handle common case where Write-Error is used
-                        if (request.ErrorAction == 1 && ps.HadErrors)
+                        if (request.ErrorAction == (int)ActionPreference.Stop && ps.HadErrors)
                         {
-                            var sbu = new StringBuilder();
-                            foreach (var ert in ps.Streams.Error)
+                            var errors = new StringBuilder();
+                            foreach (var error in ps.Streams.Error)
                             {
-                                sbu.AppendLine(ert.ToString());
-                                sbu.AppendLine(ert.ScriptStackTrace);
+                                errors.AppendLine(error.ToString());
+                                errors.AppendLine(error.ScriptStackTrace);
                             }
-                            return new ApiResponse { Body = sbu.ToString(), StatusCode = 400, ContentType = "application/json" };
+                            return new ApiResponse { Body = errors.ToString(), StatusCode = 400, ContentType = "application/json" };
                         }
 
                         if (results.Count() == 1 && results.ElementAt(0) == null)
@@ -401,8 +399,8 @@ namespace UniversalAutomation.Host
                                 .AddParameter("Depth", 5)
                                 .AddParameter("Compress");
 
-                            var async = powerShell.BeginInvoke();
-                            if (!async.AsyncWaitHandle.WaitOne(5000))
+                            var asyncResult = powerShell.BeginInvoke();
+                            if (!asyncResult.AsyncWaitHandle.WaitOne(5000))
                             {
                                 str = "Timed out while attempting to serialize to JSON. Certain object structures (like exceptions) cause ConvertTo-Json to never return and consume large amounts of memory. Consider returning a subset of the object or using the -Depth parameter on ConvertTo-Json.";
                                 returnCode = 408;
@@ -419,11 +417,11 @@ namespace UniversalAutomation.Host
 
                             try
                             {
-                                var et = (powerShell.EndInvoke(async).FirstOrDefault() ?? string.Empty);
+                                var json = (powerShell.EndInvoke(asyncResult).FirstOrDefault() ?? string.Empty);
 
-                                if (et != null)
+                                if (json != null)
                                 {
-                                    str = et.BaseObject.ToString();
+                                    str = json.BaseObject.ToString();
                                 }
                             }
                             catch
@@ -479,7 +477,7 @@ namespace UniversalAutomation.Host
 
         public void DeleteApi(Endpoint endpoint)
         {
-            this._endpoints.TryRemove(endpoint.Id, out var e);
+            this._endpoints.TryRemove(endpoint.Id, out _);
         }
 
         public void ResetRunspacePool()
