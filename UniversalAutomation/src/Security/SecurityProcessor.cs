@@ -63,20 +63,20 @@ namespace Security {
                         using(var powerShell = System.Management.Automation.PowerShell.Create()) {
                             powerShell.Runspace = runspace;
 
-                            foreach(var var in request.Variables) {
-                                SetVariable(powerShell, var.Name, var.Value);
+                            foreach(var variable in request.Variables) {
+                                SetVariable(powerShell, variable.Name, variable.Value);
                             }
 
                             Dictionary<string, string> headers = new Dictionary<string, string>();
-                            foreach(var var in request.Headers) {
+                            foreach(var header in request.Headers) {
                                 // Dictionary.Add throws on a duplicate key. The outer catch then
                                 // turns that into a failed result that carries the exception text.
-                                headers.Add(var.Key, var.Value);
+                                headers.Add(header.Key, header.Value);
                             }
 
                             Dictionary<string, string> cookies = new Dictionary<string, string>();
-                            foreach(var var in request.Cookies) {
-                                cookies.Add(var.Key, var.Value);
+                            foreach(var cookie in request.Cookies) {
+                                cookies.Add(cookie.Key, cookie.Value);
                             }
                             
                             SetVariable(powerShell, "Headers", headers);
