@@ -130,7 +130,7 @@ namespace UniversalAutomation.Host
 
                         if (_environment.ProcessStartupScript.IsNotNullOrEmpty())
                         {
-                            var command = powerShell.AddStatement().AddScript($". '{_environment.ProcessStartupScript.Replace("'", "''")}'");
+                            powerShell.AddStatement().AddScript($". '{_environment.ProcessStartupScript.Replace("'", "''")}'");
                         }
                         
                         if (string.IsNullOrEmpty( startupInfoMessage.Environment.StartupScript))
@@ -332,8 +332,8 @@ namespace UniversalAutomation.Host
 
                 if (!string.IsNullOrEmpty(request.Location))
                 {
-                    var settings = JsonConvert.DeserializeObject<Location>(Encoding.UTF8.GetString(Convert.FromBase64String(request.Location)));
-                    context.Variables.Add("Location", settings);
+                    var location = JsonConvert.DeserializeObject<Location>(Encoding.UTF8.GetString(Convert.FromBase64String(request.Location)));
+                    context.Variables.Add("Location", location);
                 }
                 
                 context.Variables.Add("DashboardName", startupInfoMessage.DashboardName);
@@ -364,11 +364,11 @@ namespace UniversalAutomation.Host
                     }
                 }
 
-                foreach (var var in request.Variables)
+                foreach (var variable in request.Variables)
                 {
-                    if (!context.Variables.ContainsKey(var.Key))
+                    if (!context.Variables.ContainsKey(variable.Key))
                     {
-                        context.Variables.Add(var.Key, var.Value);
+                        context.Variables.Add(variable.Key, variable.Value);
                     }
                 }
 
@@ -380,11 +380,11 @@ namespace UniversalAutomation.Host
                     }
                 }
                 
-                foreach (var header in request.Query)
+                foreach (var parameter in request.Query)
                 {
-                    if (!context.Query.ContainsKey(header.Key))
+                    if (!context.Query.ContainsKey(parameter.Key))
                     {
-                        context.Query.Add(header.Key, header.Value);
+                        context.Query.Add(parameter.Key, parameter.Value);
                     }
                 }
                 
@@ -418,7 +418,7 @@ namespace UniversalAutomation.Host
                         }
                         else
                         {
-                            using (var deseralizeProfile = MiniProfiler.Current.Step("DashboardService.DeserializeBody"))
+                            using (var deserializeProfile = MiniProfiler.Current.Step("DashboardService.DeserializeBody"))
                             using (var powerShell = PowerShell.Create())
                             {
                                 
@@ -462,15 +462,15 @@ namespace UniversalAutomation.Host
                 }
             }
             
-            AbstractEndpoint endpoint2 = null;
+            AbstractEndpoint locatedEndpoint = null;
             
             if (!string.IsNullOrEmpty(endpointId))
             {
                 using (var locateProfiler = MiniProfiler.Current.Step("DashboardService.LocateEndpoint"))
                 {
-                    endpoint2 = _endpointService.Get(endpointId, request.SessionId, request.PageId);
+                    locatedEndpoint = _endpointService.Get(endpointId, request.SessionId, request.PageId);
                     
-                    if (endpoint2 == null)
+                    if (locatedEndpoint == null)
                     {
                         return new DashboardExecuteEndpointResponse()
                         {
@@ -485,7 +485,7 @@ namespace UniversalAutomation.Host
                 }
             }
             
-            if (endpoint2 == null)
+            if (locatedEndpoint == null)
             {
                 return new DashboardExecuteEndpointResponse()
                 {
@@ -497,7 +497,7 @@ namespace UniversalAutomation.Host
             
             using (var validateRoles = MiniProfiler.Current.Step("DashboardService.ValidateRoles"))
             {
-                if (endpoint2.Role != null && endpoint2.Role.Any(m => !string.IsNullOrEmpty(m)) && context.Roles?.Select(m => m.ToLower()).Intersect(endpoint2.Role.Select(m => m.ToLower())).Any() == false)
+                if (locatedEndpoint.Role != null && locatedEndpoint.Role.Any(m => !string.IsNullOrEmpty(m)) && context.Roles?.Select(m => m.ToLower()).Intersect(locatedEndpoint.Role.Select(m => m.ToLower())).Any() == false)
                 {
                     return new DashboardExecuteEndpointResponse()
                     { 
@@ -513,9 +513,9 @@ namespace UniversalAutomation.Host
                 
                 var nonTerminatingErrors = new List<string>();
 
-                var results = await _executionService.ExecuteEndpoint(context, endpoint2, nonTerminatingErrors);
+                var results = await _executionService.ExecuteEndpoint(context, locatedEndpoint, nonTerminatingErrors);
                 
-                endpoint2.AverageExecutionTime = endpoint2.MovingAverage.NextValue( sw.ElapsedMilliseconds);
+                locatedEndpoint.AverageExecutionTime = locatedEndpoint.MovingAverage.NextValue( sw.ElapsedMilliseconds);
                 
                 using (var prepareResult = MiniProfiler.Current.Step("DashboardService.PrepareResponse"))
                 {
