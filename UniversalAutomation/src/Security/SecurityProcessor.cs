@@ -10,7 +10,6 @@ using Grpc.Core;
 using PowerShellUniversal;
 using Serilog;
 using StackExchange.Profiling;
-using PSRunspaceExtensions = UniversalAutomation.Host.PSRunspaceExtensions;
 
 namespace Security {
 

@@ -8,7 +8,6 @@ using Grpc.Core.Logging;
 using PowerShellUniversal;
 using ProtoBuf.Grpc.Server;
 using Serilog;
-using PSRunspaceExtensions = UniversalAutomation.Host.PSRunspaceExtensions;
 using System.IO;
 using System.Reflection;
 

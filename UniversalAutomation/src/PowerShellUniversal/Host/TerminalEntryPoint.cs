@@ -7,7 +7,6 @@ using Grpc.Core;
 using Grpc.Core.Logging;
 using PowerShellUniversal;
 using Serilog;
-using PSRunspaceExtensions = UniversalAutomation.Host.PSRunspaceExtensions;
 using System.Reflection;
 using UniversalAutomation.Host;
 
