@@ -4,7 +4,6 @@ using System.Linq;
 using System.Diagnostics;
 using System.Management.Automation.Runspaces;
 using System.Management.Automation;
-using static UniversalAutomation.Host.ApiEntryPoint;
 using UniversalAutomation.Host;
 
 namespace UniversalHost
